@@ -166,7 +166,7 @@ public class Wall : MonoBehaviour
                 Stage.MostRightUnderWallBeing = true;
             }
             
-            if (this.stage.myKind == Stage.StageKind.Single)
+            if (this.stage.myKind == Stage.StageKind.NonScroll)
             {
                 if(this.X == 0 && this.Y == 4)
                 {
