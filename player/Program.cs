@@ -16,6 +16,8 @@ namespace Player
         public static void RegisterAll()
         {
             Front.Register();
+            StageParts.Register();
+            StageScene.Register();
         }
 
         public static int Main(string[] args)
@@ -65,6 +67,12 @@ namespace Player
             Console.WriteLine(Describe(go));
         }
 
+        static string Sprite(GameObject go)
+        {
+            var image = go.GetComponent<Image>();
+            return image != null && image.sprite != null ? ":" + image.sprite.name : "";
+        }
+
         public static string Describe(GameObject go)
         {
             var parts = new System.Collections.Generic.List<string> { go.name };
@@ -77,7 +85,7 @@ namespace Player
                           + " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             var sprite = go.GetComponent<SpriteRenderer>();
             if (sprite != null) parts.Add("sprite " + (sprite.sprite != null ? sprite.sprite.name : "none") + (sprite.enabled ? " on" : " off"));
-            var children = go.transform.Cast<Transform>().Select(c => c.gameObject.name + (c.gameObject.activeSelf ? "+" : "-")).ToList();
+            var children = go.transform.Cast<Transform>().Select(c => c.gameObject.name + (c.gameObject.activeSelf ? "+" : "-") + Sprite(c.gameObject)).ToList();
             if (children.Count > 0) parts.Add("children " + string.Join(" ", children));
             return string.Join("; ", parts);
         }

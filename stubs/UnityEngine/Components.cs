@@ -120,6 +120,12 @@ namespace UnityEngine
         public Vector2 size = new Vector2(1, 1);
     }
 
+    /// <summary>A one-way platform: contacts begin only from above.</summary>
+    public class PlatformEffector2D : Behaviour
+    {
+        public bool useOneWay = true;
+    }
+
     public class Rigidbody2D : Component
     {
         public bool isKinematic;
@@ -181,6 +187,7 @@ namespace UnityEngine
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
                     if (a.body != null && a.body == b.body) continue;
+                    if (!trigger && !contacts.ContainsKey(a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c)) && (FromBelow(a, b) || FromBelow(b, a))) continue;
                     now.Add(a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c));
                 }
             }
@@ -197,6 +204,14 @@ namespace UnityEngine
                 contacts[pair] = true;
                 if (Alive(pair.Item1) && Alive(pair.Item2)) Notify(pair.Item1, pair.Item2, had ? "Stay" : "Enter");
             }
+        }
+
+        const float OneWayTolerance = 0.15f;
+        // A contact with a one-way platform begins only when the other box comes down onto its top.
+        static bool FromBelow(Box platform, Box other)
+        {
+            var effector = platform.c.GetComponent<PlatformEffector2D>();
+            return effector != null && effector.useOneWay && other.minY < platform.maxY - OneWayTolerance;
         }
 
         static bool Alive(BoxCollider2D c) { return !c.destroyed && c.gameObject.activeInHierarchy && c.enabled; }

@@ -58,6 +58,7 @@ namespace UnityEngine
             string line = "error in " + where + ": " + e.GetType().Name + ": " + e.Message;
             Errors.Add(line + "\n" + e.StackTrace);
             Log(line);
+            if (Environment.GetEnvironmentVariable("GAME_TRACE") != null) Log(e.StackTrace);
         }
 
         // ---- registries ----

@@ -110,6 +110,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        // Without includeInactive, children whose own active flag is off are skipped; the object
+        // it is called on is searched even while its parent keeps it inactive.
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
@@ -118,10 +120,9 @@ namespace UnityEngine
         }
         static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;
-            if (!includeInactive && go.isAsset && !go.active) return;
             found.AddRange(go.components.OfType<T>().Where(c => !((Component)(object)c).destroyed));
-            foreach (var child in go.trans.children.ToList()) Collect(child.gameObject, includeInactive, found);
+            foreach (var child in go.trans.children.ToList())
+                if (includeInactive || child.gameObject.active) Collect(child.gameObject, includeInactive, found);
         }
 
         public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
