@@ -561,10 +561,16 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The active object of that name, if any.</summary>
+        /// <summary>The active object of that name, or path of names ("Result/Stage"), if any.</summary>
         public static GameObject Find(string name)
         {
-            return LiveObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
+            var parts = name.Split('/');
+            foreach (var go in LiveObjects().Where(g => g.name == parts[0] && g.activeInHierarchy).Reverse())
+            {
+                var t = parts.Length > 1 ? go.transform.FindChild(string.Join("/", parts.Skip(1))) : go.transform;
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            }
+            return null;
         }
 
         /// <summary>The live object of that name, active or not.</summary>

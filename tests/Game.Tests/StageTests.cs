@@ -1,0 +1,185 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Prefs = PreviewLabs.PlayerPrefs;
+
+namespace Game.Tests
+{
+    public class StageTests
+    {
+        /// <summary>Loads a stage and taps through its intro and stage text, so the clock runs.</summary>
+        public static void StartStage(string file, params (string key, int value)[] prefs)
+        {
+            StageGenerate.FileName = file;
+            Play.Fresh("Stage", prefs);
+            Engine.Run(1.2f);
+            Engine.Tap(0, 0);
+            Engine.Run(3);
+            Engine.Tap(0, 0);
+            Engine.Run(1.1f);
+        }
+
+        public static string Digits(string name)
+        {
+            return string.Concat(Play.Find(name).GetComponentsInChildren<Image>().Select(i => i.sprite.name.Last()));
+        }
+
+        static Floor FloorAt(int x, int y)
+        {
+            return Engine.FindAny("Stage_of_non_scroll(Clone)").GetComponent<Stage>().floorTable[x, y];
+        }
+
+        public static void PlayToResult(float seconds = 40)
+        {
+            for (int i = 0; i < seconds * 2 && !Play.Logged("ad interstitial 0"); i++) Engine.Run(0.5f);
+        }
+
+        [Fact]
+        public void IntroShowsStageNumberAndTargetThenTheClockRuns()
+        {
+            StageGenerate.FileName = "Stage001";
+            Play.Fresh("Stage");
+            Engine.Run(1.2f);
+            Assert.Equal("001", Digits("Ready/Stage"));
+            Assert.Equal("00300", Digits("MaxScore/Score"));
+            Engine.Tap(0, 0);
+            Engine.Run(2.5f);
+            Assert.False(Play.Find("Ready") != null);
+            Assert.Contains("Tap a floor", Play.Find("MessageText").GetComponent<Text>().text);
+            Assert.Equal(0, Time.timeScale);
+            Engine.Run(2);
+            Assert.Equal("090", Digits("Time"));
+            Engine.Tap(0, 0);
+            Engine.Run(3.2f);
+            Assert.Equal("088", Digits("Time"));
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void TapHoldsAMissingFloorForTheFileTimeThenItLapses()
+        {
+            StartStage("Stage001");
+            var floor = FloorAt(2, 1);
+            Assert.False(floor.IsBeing);
+            Engine.Tap(0, -4.5f);
+            Assert.False(floor.IsBeing);
+            Engine.Tap(0, 0.9f);
+            Assert.True(floor.IsBeing);
+            Assert.True(floor.GetComponent<BoxCollider2D>().enabled);
+            Engine.Run(2.5f);
+            Assert.True(floor.IsFlashing);
+            Engine.Run(1);
+            Assert.False(floor.IsBeing);
+        }
+
+        [Fact]
+        public void GaugeModeShowsTheFloorGaugeInsteadOfFlashing()
+        {
+            Tap.Gaugeflag = true;
+            try
+            {
+                StartStage("Stage001");
+                Engine.Tap(0, 0.9f);
+                Assert.NotNull(GameObject.FindWithTag("floorHP"));
+                Engine.Run(2.5f);
+                Assert.False(FloorAt(2, 1).IsFlashing);
+                Engine.Run(0.7f);
+                Assert.False(FloorAt(2, 1).IsBeing);
+                Assert.Null(GameObject.FindWithTag("floorHP"));
+            }
+            finally { Tap.Gaugeflag = false; }
+        }
+
+        [Fact]
+        public void MappyPicksUpBothItemsWithTheComboAndClearsWithThreeStars()
+        {
+            StartStage("Stage001", ("Life", 5));
+            var mappy = GameObject.FindWithTag("Mappy");
+            Assert.True(mappy.GetComponent<SpriteRenderer>().enabled);
+            for (int i = 0; i < 60 && Digits("Canvas/Score") == "00000"; i++) Engine.Run(0.5f);
+            Assert.Equal("00100", Digits("Canvas/Score"));
+            for (int i = 0; i < 60 && Digits("Canvas/Score") == "00100"; i++) Engine.Run(0.5f);
+            Assert.Equal("00300", Digits("Canvas/Score"));
+            PlayToResult();
+            Prefs.Reload();
+            Assert.Equal(7, Prefs.GetInt("Stage001", 0));
+            Assert.True(Play.Find("ClearConditions/1/NEW") != null);
+            Assert.True(Play.Find("Result/MaxScore") != null);
+            Assert.True(Play.Find("contents/GET") != null);
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void MappyTurnsAtAWall()
+        {
+            StartStage("Stage002");
+            var mappy = GameObject.FindWithTag("Mappy").transform;
+            float startX = mappy.position.x;
+            for (int i = 0; i < 40 && mappy.localScale.x > 0; i++) Engine.Run(0.1f);
+            Assert.True(mappy.localScale.x < 0);
+            Assert.True(mappy.position.x > -1.8f && mappy.position.x < startX);
+            Engine.Run(1);
+            Assert.True(mappy.position.x > startX);
+        }
+
+        [Fact]
+        public void ResultButtonsSpendALifeAndLoadTheNextOrSameStageOrGoHome()
+        {
+            StartStage("Stage001", ("Life", 5));
+            PlayToResult();
+            Assert.True(Engine.Click("Next"));
+            Engine.Run(1);
+            Prefs.Reload();
+            Assert.Equal(4, Prefs.GetInt("Life", -1));
+            Assert.Equal("Stage002", StageGenerate.FileName);
+            Assert.True(Play.Logged("scene load Stage"));
+            Engine.Run(1.2f);
+            Assert.Equal("002", Digits("Ready/Stage"));
+
+            StartStage("Stage003", ("Life", 2));
+            PlayToResult();
+            Engine.Click("Retry");
+            Engine.Run(1);
+            Prefs.Reload();
+            Assert.Equal(1, Prefs.GetInt("Life", -1));
+            Assert.Equal("Stage003", StageGenerate.FileName);
+            Assert.True(Play.Logged("scene load Stage"));
+
+            StartStage("Stage001");
+            PlayToResult();
+            Engine.Lines.Clear();
+            Engine.Click("Next");
+            Engine.Click("Retry");
+            Engine.Run(1);
+            Assert.True(Play.Find("Error") != null);
+            Assert.False(Play.Logged("scene load Stage"));
+            Engine.Click("Back");
+            Engine.Run(0.1f);
+            Assert.True(Play.Logged("scene load Home"));
+        }
+
+        [Fact]
+        public void NextIsOffAfterTheLastStage()
+        {
+            StartStage("Stage060", ("Life", 5));
+            GameController.resultAvail = true;
+            PlayToResult();
+            Assert.False(Play.Find("Next").GetComponent<Button>().enabled);
+        }
+
+        [Fact]
+        public void ThreeStarsCompletingAGroupOfferTheCompleteButton()
+        {
+            var prefs = Enumerable.Range(2, 14).Select(n => ("Stage" + n.ToString("000"), 7)).ToArray();
+            StartStage("Stage001", prefs);
+            PlayToResult();
+            Engine.Run(1);
+            Assert.True(Play.Find("CompleteButton") != null);
+            Assert.Equal(1, CollectionPanel.CollectionNumber);
+            Engine.Click("CompleteButton");
+            Engine.Run(0.1f);
+            Assert.True(Play.Logged("scene load ShowPanel"));
+        }
+    }
+}
