@@ -13,10 +13,24 @@ namespace Player
         public const float Column = 1.2f;
         public const float Height = 9f;
 
+        public const float LowerFloorY = -4.45f;
+
         public static float FloorY(int y) { return 2.3f - 1.4f * y; }
+
+        /// <summary>Where a character stands in cell row r: on floor row r + 1, or on the lower floor.</summary>
+        public static float CellY(int r) { return (r < 4 ? FloorY(r + 1) : LowerFloorY) + 0.55f; }
+
+        /// <summary>The layer collision matrix: knocked-down, beam-hit and hidden cats do not touch Mappy.</summary>
+        static void LayerMatrix()
+        {
+            foreach (var mappy in new[] { "Mappy", "Mappy_Jump" })
+                foreach (var cat in new[] { "Enemy_Lying", "Enemy_Damage", "Nyamco_Hide", "HideFinish", "Nyamco_Found" })
+                    Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(mappy), LayerMask.NameToLayer(cat));
+        }
 
         public static void Register()
         {
+            LayerMatrix();
             Engine.RegisterPrefab("Prefabs/Stage_of_non_scroll", () => StagePiece("Stage_of_non_scroll", Stage.StageKind.NonScroll, "Stage"));
             Engine.RegisterPrefab("Prefabs/Stage_Left", () => StagePiece("Stage_Left", Stage.StageKind.Left, "Stage"));
             Engine.RegisterPrefab("Prefabs/Stage_Middle", () => StagePiece("Stage_Middle", Stage.StageKind.Middle, "Stage"));
@@ -30,6 +44,16 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/AddScore", AddScore);
             Engine.RegisterPrefab("Prefabs/Bonus", Bonus);
             Engine.RegisterPrefab("Prefabs/floor_hitpoint", FloorHitPoint);
+            Engine.RegisterPrefab("Prefabs/mewkies", Mewkies);
+            Engine.RegisterPrefab("Prefabs/nyamco", Nyamco);
+            Engine.RegisterPrefab("Prefabs/door_closeL", () => DoorPrefab<NormalDoor>("door_closeL", "leftDoor", "leftDoor"));
+            Engine.RegisterPrefab("Prefabs/door_closeR", () => DoorPrefab<NormalDoor>("door_closeR", "rightDoor", "rightDoor"));
+            Engine.RegisterPrefab("Prefabs/powerdoorL", () => DoorPrefab<PowerDoor>("powerdoorL", "PowerDoor", "leftDoor"));
+            Engine.RegisterPrefab("Prefabs/powerdoorR", () => DoorPrefab<PowerDoor>("powerdoorR", "PowerDoor", "rightDoor"));
+            Engine.RegisterPrefab("Prefabs/Beam", Beam);
+            Engine.RegisterPrefab("Prefabs/DestroyScore", DestroyScore);
+            Engine.RegisterPrefab("Prefabs/nyamco1000", Nyamco1000);
+            Engine.RegisterPrefab("Prefabs/Gosenzo", Gosenzo);
         }
 
         static T Sensor<T>(string name, Transform parent, float x, float width, string tag = null) where T : Component
@@ -52,7 +76,7 @@ namespace Player
             {
                 var column = Go("column" + (y + 1), cells.transform, "column" + (y + 1));
                 for (int x = 0; x < 5; x++)
-                    Go("cell" + x, column.transform, "row" + (x + 1), null, Column * (x - 2), FloorY(y + 1) + 0.55f).Add<Cell>().stage = stage;
+                    Go("cell" + x, column.transform, "row" + (x + 1), null, Column * (x - 2), CellY(y)).Add<Cell>().stage = stage;
             }
 
             var floors = Go("Floors", root.transform);
@@ -78,15 +102,16 @@ namespace Player
                 var row = Go("left" + (y + 1), walls.transform, "left" + (y + 1));
                 for (int w = 0; w < 4; w++)
                 {
-                    var wall = Go("wall" + w, row.transform, "wall" + w, "Wall", Column * (w - 2) + Column / 2, FloorY(y + 1) + 0.6f);
+                    var wall = Go("wall" + w, row.transform, "wall" + w, "Wall", Column * (w - 2) + Column / 2, CellY(y) + 0.05f);
                     wall.Add<SpriteRenderer>();
                     wall.Box(0.2f, 1.0f, true);
                     wall.Add<Wall>().Set("stage", stage);
                 }
             }
 
-            var lower = Go("LowerFloor", root.transform, null, "LowerFloor", 0, -4.7f);
-            lower.Box(Column * 5, 0.2f);
+            // the lower floor spans the middle columns; the outer ones are the trampoline shafts
+            var lower = Go("LowerFloor", root.transform, null, "LowerFloor", 0, LowerFloorY);
+            lower.Box(Column * 3, 0.2f);
             lower.Add<PlatformEffector2D>();
             lower.Add<LowerFloor>();
             if (kind == Stage.StageKind.NonScroll || kind == Stage.StageKind.Left)
@@ -121,10 +146,10 @@ namespace Player
         }
 
         /// <summary>A character's parts: root collider, body (walls), foot (floors) and eye (floors ahead).</summary>
-        public static GameObject Character<TChar, TBody, TFoot, TEye>(string name, string tag, string bodyTag)
+        public static GameObject Character<TChar, TBody, TFoot, TEye>(string name, string tag, string bodyTag, string layer)
             where TChar : global::Character where TBody : Body where TFoot : Foot where TEye : Component
         {
-            var root = Go(name, null, tag, tag);
+            var root = Go(name, null, tag, layer);
             var character = root.Add<TChar>();
             root.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
             root.Add<SpriteRenderer>();
@@ -143,12 +168,90 @@ namespace Player
 
         static GameObject MappyPrefab()
         {
-            var root = Character<Mappy, MappyBody, MappyFoot, MappyEye>("mappy", "Mappy", "MappyBody");
+            var root = Character<Mappy, MappyBody, MappyFoot, MappyEye>("mappy", "Mappy", "MappyBody", "Mappy");
             root.GetComponent<SpriteRenderer>().enabled = false;
             var mappy = root.GetComponent<Mappy>();
             mappy.gameClearClip = Engine.Clip("se_clear", 3);
             mappy.gameOverClip = Engine.Clip("se_miss", 2);
             return root;
+        }
+
+        /// <summary>The knock-down animation's events, shared by the cats.</summary>
+        static void LyingEvents(Animator animator)
+        {
+            Engine.AddAnimationEvent(animator, "Lying", 0.3f, "LyingAnimation");
+            Engine.AddAnimationEvent(animator, "Lying", 1.0f, "LyingFinish");
+        }
+
+        static GameObject Mewkies()
+        {
+            var root = Character<global::Mewkies, MewkiesBody, MewkiesFoot, MewkiesEye>("mewkies", "Mewkies", "MewkiesBody", "Mewkies_Normal");
+            LyingEvents(root.GetComponent<Animator>());
+            return root;
+        }
+
+        static GameObject Nyamco()
+        {
+            var root = Character<global::Nyamco, NyamcoBody, NyamcoFoot, NyamcoEye>("nyamco", "Nyamco", "NyamcoBody", "Nyamco_Normal");
+            var animator = root.GetComponent<Animator>();
+            LyingEvents(animator);
+            Engine.AddAnimationEvent(animator, "Hide", 2.9f, "NotFoundCallBack");
+            Engine.AddAnimationEvent(animator, "Hide", 3.0f, "HideFinish");
+            Engine.AddAnimationEvent(animator, "Found", 1.5f, "FoundFinish");
+            return root;
+        }
+
+        static GameObject DoorPrefab<T>(string name, string tag, string side) where T : Door
+        {
+            var go = Go(name, null, tag, "Door");
+            Go("door", go.transform, side).Add<SpriteRenderer>();
+            go.Box(0.3f, 1.0f, true);
+            var animator = go.Add<Animator>();
+            go.Add<T>();
+            foreach (var s in new[] { "L", "R" })
+            {
+                Engine.AddAnimationEvent(animator, "Open" + s, 0.2f, "CloseToOpenTransition");
+                Engine.AddAnimationEvent(animator, "PowerOpen" + s, 0.2f, "CloseToOpenTransition");
+                Engine.AddAnimationEvent(animator, "Close" + s, 0.2f, "OpenToCloseTransition");
+                Engine.AddAnimationEvent(animator, "PowerClose" + s, 0.2f, "OpenToCloseTransition");
+            }
+            return go;
+        }
+
+        static GameObject Beam()
+        {
+            var go = Go("Beam", null, "Beam", "Beam");
+            go.Add<SpriteRenderer>();
+            go.Box(0.3f, 1.0f, true);
+            go.Audio("se_beam", 2);
+            go.Add<global::Beam>();
+            return go;
+        }
+
+        static GameObject DestroyScore()
+        {
+            var go = Go("DestroyScore", null, "DestroyScore");
+            for (int i = 0; i < 4; i++) Go("n" + (i + 1), go.transform).Add<SpriteRenderer>();
+            Go("Bonus", go.transform).SetActive(false);
+            go.Add<global::DestroyScore>();
+            return go;
+        }
+
+        static GameObject Nyamco1000()
+        {
+            var go = Go("nyamco1000", null, "nyamco1000");
+            go.Add<SpriteRenderer>();
+            go.Add<global::Nyamco1000>();
+            return go;
+        }
+
+        static GameObject Gosenzo()
+        {
+            var go = Go("Gosenzo");
+            go.Add<Animator>();
+            go.Audio("se_gosenzo");
+            go.Add<global::Gosenzo>().Set("ringtone", Engine.Clip("se_ringtone", 2));
+            return go;
         }
 
         static GameObject ItemPrefab(string name, string tag)

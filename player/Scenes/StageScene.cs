@@ -133,8 +133,8 @@ namespace Player
             popup.center = Engine.Clip("se_center", 1);
             Player.Build.Button(popupObj, popup, "OnClick");
             var gaugeObj = Go("ContinueGauge", cont.transform);
-            gaugeObj.Add<Image>();
             var gauge = gaugeObj.Add<ContinueGauge>().Set("gameControllerObj", controllerObj);
+            gauge.circleImage = gaugeObj.Add<Image>();
             Button<ContinueSkipButton>("ContinueSkipButton", cont.transform).GetComponent<ContinueSkipButton>().Set("continueGauge", gauge);
             Go("TimeUp", cont.transform).SetActive(false);
             cont.SetActive(false);

@@ -141,6 +141,19 @@ namespace UnityEngine
     public static class Physics2D
     {
         internal static readonly Dictionary<(BoxCollider2D, BoxCollider2D), bool> contacts = new Dictionary<(BoxCollider2D, BoxCollider2D), bool>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The project's layer collision matrix: pairs of layers that never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+        }
+
+        static bool Ignored(GameObject a, GameObject b)
+        {
+            return ignoredLayers.Contains(a.layer < b.layer ? (a.layer, b.layer) : (b.layer, a.layer));
+        }
 
         struct Box { public BoxCollider2D c; public float minX, maxX, minY, maxY; public Rigidbody2D body; }
 
@@ -184,6 +197,7 @@ namespace UnityEngine
                     var b = boxes[j];
                     if (b.minY > a.maxY || b.maxY < a.minY || a.c.gameObject == b.c.gameObject) continue;
                     if (a.body == null && b.body == null) continue;
+                    if (Ignored(a.c.gameObject, b.c.gameObject)) continue;
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger && (a.body == null || a.body.isKinematic) && (b.body == null || b.body.isKinematic)) continue;
                     if (a.body != null && a.body == b.body) continue;

@@ -68,7 +68,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene and clock state (the registries stay).</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToList()) go.destroyed = true;
+            foreach (var go in objects.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); coroutines.Clear(); toDestroy.Clear(); sceneOps.Clear(); inputQueue.Clear();
             prefabs.Clear(); everyUpdate.Clear(); loadedScenes.Clear(); Lines.Clear(); Errors.Clear();
             Physics2D.contacts.Clear();

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Prefs = PreviewLabs.PlayerPrefs;
@@ -13,11 +15,27 @@ namespace Game.Tests
     public static class Play
     {
         static bool registered;
+        static List<(FieldInfo field, object value)> statics;
+
+        /// <summary>The game's static fields as a new process has them, put back before each test.</summary>
+        static void ResetStatics()
+        {
+            if (statics == null)
+            {
+                statics = typeof(GameController).Assembly.GetTypes()
+                    .Where(t => !t.IsGenericTypeDefinition)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsInitOnly && !f.IsLiteral && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    .Select(f => (f, f.GetValue(null))).ToList();
+            }
+            foreach (var (field, value) in statics) field.SetValue(null, value);
+        }
 
         public static void Fresh(string scene, params (string key, int value)[] prefs)
         {
             if (!registered) { Player.Program.RegisterAll(); registered = true; }
             Engine.Reset();
+            ResetStatics();
             string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
             Prefs.Reload();

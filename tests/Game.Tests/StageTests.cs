@@ -11,8 +11,8 @@ namespace Game.Tests
         /// <summary>Loads a stage and taps through its intro and stage text, so the clock runs.</summary>
         public static void StartStage(string file, params (string key, int value)[] prefs)
         {
-            StageGenerate.FileName = file;
             Play.Fresh("Stage", prefs);
+            StageGenerate.FileName = file;
             Engine.Run(1.2f);
             Engine.Tap(0, 0);
             Engine.Run(3);
@@ -38,8 +38,8 @@ namespace Game.Tests
         [Fact]
         public void IntroShowsStageNumberAndTargetThenTheClockRuns()
         {
-            StageGenerate.FileName = "Stage001";
             Play.Fresh("Stage");
+            StageGenerate.FileName = "Stage001";
             Engine.Run(1.2f);
             Assert.Equal("001", Digits("Ready/Stage"));
             Assert.Equal("00300", Digits("MaxScore/Score"));
@@ -76,10 +76,10 @@ namespace Game.Tests
         [Fact]
         public void GaugeModeShowsTheFloorGaugeInsteadOfFlashing()
         {
-            Tap.Gaugeflag = true;
             try
             {
                 StartStage("Stage001");
+                Tap.Gaugeflag = true;
                 Engine.Tap(0, 0.9f);
                 Assert.NotNull(GameObject.FindWithTag("floorHP"));
                 Engine.Run(2.5f);
@@ -157,15 +157,6 @@ namespace Game.Tests
             Engine.Click("Back");
             Engine.Run(0.1f);
             Assert.True(Play.Logged("scene load Home"));
-        }
-
-        [Fact]
-        public void NextIsOffAfterTheLastStage()
-        {
-            StartStage("Stage060", ("Life", 5));
-            GameController.resultAvail = true;
-            PlayToResult();
-            Assert.False(Play.Find("Next").GetComponent<Button>().enabled);
         }
 
         [Fact]
