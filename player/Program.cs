@@ -18,6 +18,7 @@ namespace Player
             Front.Register();
             StageParts.Register();
             StageScene.Register();
+            HomeScene.Register();
         }
 
         public static int Main(string[] args)

@@ -128,7 +128,9 @@ namespace UnityEngine
                 if (type.IsAssignableFrom(typeof(GameObject))) return prefab;
                 if (typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
             }
-            var artType = art.FirstOrDefault(a => type.IsAssignableFrom(a) && type != typeof(Object)) ?? (type == typeof(Object) ? null : null);
+            // An untyped load of art takes its type from the folder (e.g. "Material/...").
+            var artType = type == typeof(Object) ? art.FirstOrDefault(a => path.StartsWith(a.Name + "/"))
+                                                 : art.FirstOrDefault(a => type.IsAssignableFrom(a));
             if (artType != null)
             {
                 Object o;

@@ -25,7 +25,7 @@ namespace Game.Tests
         [Fact]
         public void EnemyTouchKillsMappyAndShowsTheContinueGauge()
         {
-            StageTests.StartStage("Stage013", ("Life", 5));
+            Play.StartStage("Stage013", ("Life", 5));
             var mappy = GameObject.FindWithTag("Mappy");
             Assert.True(RunUntil(() => !GameController.isAlive_, 20));
             Engine.Run(1.5f);
@@ -40,23 +40,23 @@ namespace Game.Tests
         [Fact]
         public void GaugeRunOutOrSkipShowsTheResultWithoutAStar()
         {
-            StageTests.StartStage("Stage013", ("Life", 5));
+            Play.StartStage("Stage013", ("Life", 5));
             Assert.True(RunUntil(ContinueShown, 25));
             Assert.True(RunUntil(() => Play.Find("Result/ButtonGroup") != null, 15));
             Assert.Equal(0, Prefs.GetInt("Stage013", 0));
 
-            StageTests.StartStage("Stage013", ("Life", 5));
+            Play.StartStage("Stage013", ("Life", 5));
             Assert.True(RunUntil(ContinueShown, 25));
             Engine.Run(0.5f);
             Engine.Click("ContinueSkipButton");
             Assert.True(RunUntil(() => Play.Find("Result/ButtonGroup") != null, 8));
-            Assert.True(Play.Find("Next").GetComponent<Image>().sprite.name.EndsWith("NEXT_off"));
+            Assert.EndsWith("NEXT_off", Play.Find("Next").GetComponent<Image>().sprite.name);
         }
 
         [Fact]
         public void ContinueSpendsALifeAndKeepsTakenItemsAndOpenedDoors()
         {
-            StageTests.StartStage("Stage013", ("Life", 5));
+            Play.StartStage("Stage013", ("Life", 5));
             Assert.True(RunUntil(ContinueShown, 25));
             Assert.Equal(1, GameController.itemCount);
             Assert.Equal(Door.State.Open, DoorAt(1.6f).presentState);
@@ -73,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void ContinueWithoutLivesOffersTheRewardVideo()
         {
-            StageTests.StartStage("Stage013", ("Life", 0));
+            Play.StartStage("Stage013", ("Life", 0));
             Assert.True(RunUntil(ContinueShown, 25));
             Engine.Click("ContinueButton");
             Assert.True(Play.Find("SorryButton") != null);
@@ -87,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void MappyOpensAndClosesADoorAndADoorKnocksACatDown()
         {
-            StageTests.StartStage("Stage006");
+            Play.StartStage("Stage006");
             var door = DoorAt(1.6f);
             var cat = GameObject.FindWithTag("Mewkies").GetComponent<Character>();
             Assert.Equal(Door.State.Close, door.presentState);
@@ -105,11 +105,11 @@ namespace Game.Tests
         [Fact]
         public void PowerDoorBeamDestroysACatForTwoHundredAndItStaysGone()
         {
-            StageTests.StartStage("Stage007", ("Life", 5));
+            Play.StartStage("Stage007", ("Life", 5));
             Assert.True(RunUntil(() => GameObject.FindWithTag("Beam") != null, 5));
             Assert.True(RunUntil(() => Play.Logged("200"), 5));
             Assert.NotNull(GameObject.FindWithTag("DestroyScore"));
-            Assert.Equal("00200", StageTests.Digits("Canvas/Score"));
+            Assert.Equal("00200", Play.Digits("Canvas/Score"));
             Assert.Single(GameObject.FindGameObjectsWithTag("Mewkies"));
             Assert.True(RunUntil(ContinueShown, 25));
             Engine.Click("ContinueButton");
@@ -121,18 +121,18 @@ namespace Game.Tests
         [Fact]
         public void NyamcoHidesInAnItemAndIsFoundForAThousand()
         {
-            StageTests.StartStage("Stage008");
+            Play.StartStage("Stage008");
             var nyamco = GameObject.FindWithTag("Nyamco").GetComponent<Character>();
             Assert.True(RunUntil(() => nyamco.presentState.GetStateName() == "Hide", 5));
             Assert.True(RunUntil(() => GameController.itemCount == 0, 5));
-            Assert.Equal("01300", StageTests.Digits("Canvas/Score"));
+            Assert.Equal("01300", Play.Digits("Canvas/Score"));
             Assert.NotNull(GameObject.FindWithTag("nyamco1000"));
         }
 
         [Fact]
         public void ScrollingStageMovesTheCameraAndStopsAtTheLastStage()
         {
-            StageTests.StartStage("Stage009");
+            Play.StartStage("Stage009");
             var camera = Camera.main.transform;
             Assert.True(RunUntil(() => camera.position.x > 4.7f, 5));
             Assert.True(RunUntil(() => camera.position.x > 9.5f, 8));
@@ -143,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void HurryAtThirtySecondsThenTimeUpDropsGosenzo()
         {
-            StageTests.StartStage("Stage011");
+            Play.StartStage("Stage011");
             Assert.True(RunUntil(() => Play.Find("Hurry") != null, 4));
             Assert.Equal(0, Time.timeScale);
             Assert.True(RunUntil(() => Play.Find("Hurry") == null, 3));
@@ -158,7 +158,7 @@ namespace Game.Tests
         [Fact]
         public void PauseFreezesPlayAndTapsUntilResumeAndQuitGoesHome()
         {
-            StageTests.StartStage("Stage001");
+            Play.StartStage("Stage001");
             Engine.Click("PauseButton");
             Assert.Equal(0, Time.timeScale);
             Assert.False(Tap.tapAvail);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Prefs = PreviewLabs.PlayerPrefs;
 
@@ -49,5 +50,28 @@ namespace Game.Tests
         public static GameObject Find(string name) { return Engine.Find(name); }
 
         public static void NoErrors() { Assert.Empty(Engine.Errors); }
+
+        /// <summary>Loads a stage and taps through its intro and stage text, so the clock runs.</summary>
+        public static void StartStage(string file, params (string key, int value)[] prefs)
+        {
+            Play.Fresh("Stage", prefs);
+            StageGenerate.FileName = file;
+            Engine.Run(1.2f);
+            Engine.Tap(0, 0);
+            Engine.Run(3);
+            Engine.Tap(0, 0);
+            Engine.Run(1.1f);
+        }
+
+        public static string Digits(string name)
+        {
+            return string.Concat(Play.Find(name).GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => i.sprite.name.Last()));
+        }
+
+        public static void PlayToResult(float seconds = 40)
+        {
+            for (int i = 0; i < seconds * 2 && !Play.Logged("ad interstitial 0"); i++) Engine.Run(0.5f);
+        }
+
     }
 }

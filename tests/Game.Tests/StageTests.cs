@@ -8,31 +8,9 @@ namespace Game.Tests
 {
     public class StageTests
     {
-        /// <summary>Loads a stage and taps through its intro and stage text, so the clock runs.</summary>
-        public static void StartStage(string file, params (string key, int value)[] prefs)
-        {
-            Play.Fresh("Stage", prefs);
-            StageGenerate.FileName = file;
-            Engine.Run(1.2f);
-            Engine.Tap(0, 0);
-            Engine.Run(3);
-            Engine.Tap(0, 0);
-            Engine.Run(1.1f);
-        }
-
-        public static string Digits(string name)
-        {
-            return string.Concat(Play.Find(name).GetComponentsInChildren<Image>().Select(i => i.sprite.name.Last()));
-        }
-
         static Floor FloorAt(int x, int y)
         {
             return Engine.FindAny("Stage_of_non_scroll(Clone)").GetComponent<Stage>().floorTable[x, y];
-        }
-
-        public static void PlayToResult(float seconds = 40)
-        {
-            for (int i = 0; i < seconds * 2 && !Play.Logged("ad interstitial 0"); i++) Engine.Run(0.5f);
         }
 
         [Fact]
@@ -41,25 +19,25 @@ namespace Game.Tests
             Play.Fresh("Stage");
             StageGenerate.FileName = "Stage001";
             Engine.Run(1.2f);
-            Assert.Equal("001", Digits("Ready/Stage"));
-            Assert.Equal("00300", Digits("MaxScore/Score"));
+            Assert.Equal("001", Play.Digits("Ready/Stage"));
+            Assert.Equal("00300", Play.Digits("MaxScore/Score"));
             Engine.Tap(0, 0);
             Engine.Run(2.5f);
             Assert.False(Play.Find("Ready") != null);
             Assert.Contains("Tap a floor", Play.Find("MessageText").GetComponent<Text>().text);
             Assert.Equal(0, Time.timeScale);
             Engine.Run(2);
-            Assert.Equal("090", Digits("Time"));
+            Assert.Equal("090", Play.Digits("Time"));
             Engine.Tap(0, 0);
             Engine.Run(3.2f);
-            Assert.Equal("088", Digits("Time"));
+            Assert.Equal("088", Play.Digits("Time"));
             Play.NoErrors();
         }
 
         [Fact]
         public void TapHoldsAMissingFloorForTheFileTimeThenItLapses()
         {
-            StartStage("Stage001");
+            Play.StartStage("Stage001");
             var floor = FloorAt(2, 1);
             Assert.False(floor.IsBeing);
             Engine.Tap(0, -4.5f);
@@ -78,7 +56,7 @@ namespace Game.Tests
         {
             try
             {
-                StartStage("Stage001");
+                Play.StartStage("Stage001");
                 Tap.Gaugeflag = true;
                 Engine.Tap(0, 0.9f);
                 Assert.NotNull(GameObject.FindWithTag("floorHP"));
@@ -94,14 +72,14 @@ namespace Game.Tests
         [Fact]
         public void MappyPicksUpBothItemsWithTheComboAndClearsWithThreeStars()
         {
-            StartStage("Stage001", ("Life", 5));
+            Play.StartStage("Stage001", ("Life", 5));
             var mappy = GameObject.FindWithTag("Mappy");
             Assert.True(mappy.GetComponent<SpriteRenderer>().enabled);
-            for (int i = 0; i < 60 && Digits("Canvas/Score") == "00000"; i++) Engine.Run(0.5f);
-            Assert.Equal("00100", Digits("Canvas/Score"));
-            for (int i = 0; i < 60 && Digits("Canvas/Score") == "00100"; i++) Engine.Run(0.5f);
-            Assert.Equal("00300", Digits("Canvas/Score"));
-            PlayToResult();
+            for (int i = 0; i < 60 && Play.Digits("Canvas/Score") == "00000"; i++) Engine.Run(0.5f);
+            Assert.Equal("00100", Play.Digits("Canvas/Score"));
+            for (int i = 0; i < 60 && Play.Digits("Canvas/Score") == "00100"; i++) Engine.Run(0.5f);
+            Assert.Equal("00300", Play.Digits("Canvas/Score"));
+            Play.PlayToResult();
             Prefs.Reload();
             Assert.Equal(7, Prefs.GetInt("Stage001", 0));
             Assert.True(Play.Find("ClearConditions/1/NEW") != null);
@@ -113,7 +91,7 @@ namespace Game.Tests
         [Fact]
         public void MappyTurnsAtAWall()
         {
-            StartStage("Stage002");
+            Play.StartStage("Stage002");
             var mappy = GameObject.FindWithTag("Mappy").transform;
             float startX = mappy.position.x;
             for (int i = 0; i < 40 && mappy.localScale.x > 0; i++) Engine.Run(0.1f);
@@ -126,8 +104,8 @@ namespace Game.Tests
         [Fact]
         public void ResultButtonsSpendALifeAndLoadTheNextOrSameStageOrGoHome()
         {
-            StartStage("Stage001", ("Life", 5));
-            PlayToResult();
+            Play.StartStage("Stage001", ("Life", 5));
+            Play.PlayToResult();
             Assert.True(Engine.Click("Next"));
             Engine.Run(1);
             Prefs.Reload();
@@ -135,10 +113,10 @@ namespace Game.Tests
             Assert.Equal("Stage002", StageGenerate.FileName);
             Assert.True(Play.Logged("scene load Stage"));
             Engine.Run(1.2f);
-            Assert.Equal("002", Digits("Ready/Stage"));
+            Assert.Equal("002", Play.Digits("Ready/Stage"));
 
-            StartStage("Stage003", ("Life", 2));
-            PlayToResult();
+            Play.StartStage("Stage003", ("Life", 2));
+            Play.PlayToResult();
             Engine.Click("Retry");
             Engine.Run(1);
             Prefs.Reload();
@@ -146,8 +124,8 @@ namespace Game.Tests
             Assert.Equal("Stage003", StageGenerate.FileName);
             Assert.True(Play.Logged("scene load Stage"));
 
-            StartStage("Stage001");
-            PlayToResult();
+            Play.StartStage("Stage001");
+            Play.PlayToResult();
             Engine.Lines.Clear();
             Engine.Click("Next");
             Engine.Click("Retry");
@@ -163,8 +141,8 @@ namespace Game.Tests
         public void ThreeStarsCompletingAGroupOfferTheCompleteButton()
         {
             var prefs = Enumerable.Range(2, 14).Select(n => ("Stage" + n.ToString("000"), 7)).ToArray();
-            StartStage("Stage001", prefs);
-            PlayToResult();
+            Play.StartStage("Stage001", prefs);
+            Play.PlayToResult();
             Engine.Run(1);
             Assert.True(Play.Find("CompleteButton") != null);
             Assert.Equal(1, CollectionPanel.CollectionNumber);
