@@ -19,6 +19,7 @@ namespace Player
             StageParts.Register();
             StageScene.Register();
             HomeScene.Register();
+            TutorialScene.Register();
         }
 
         public static int Main(string[] args)

@@ -31,10 +31,13 @@ namespace Player
         public static void Register()
         {
             LayerMatrix();
-            Engine.RegisterPrefab("Prefabs/Stage_of_non_scroll", () => StagePiece("Stage_of_non_scroll", Stage.StageKind.NonScroll, "Stage"));
-            Engine.RegisterPrefab("Prefabs/Stage_Left", () => StagePiece("Stage_Left", Stage.StageKind.Left, "Stage"));
-            Engine.RegisterPrefab("Prefabs/Stage_Middle", () => StagePiece("Stage_Middle", Stage.StageKind.Middle, "Stage"));
-            Engine.RegisterPrefab("Prefabs/Stage_Right", () => StagePiece("Stage_Right", Stage.StageKind.Right, "Stage"));
+            Engine.RegisterPrefab("Prefabs/Stage_of_non_scroll", () => StagePiece("Stage_of_non_scroll", Stage.StageKind.NonScroll));
+            Engine.RegisterPrefab("Prefabs/Stage_Left", () => StagePiece("Stage_Left", Stage.StageKind.Left));
+            Engine.RegisterPrefab("Prefabs/Stage_Middle", () => StagePiece("Stage_Middle", Stage.StageKind.Middle));
+            Engine.RegisterPrefab("Prefabs/Stage_Right", () => StagePiece("Stage_Right", Stage.StageKind.Right));
+            Engine.RegisterPrefab("Prefabs/Stage_Tutorial_of_non_scroll", () => StagePiece("Stage_Tutorial_of_non_scroll", Stage.StageKind.NonScroll, true));
+            Engine.RegisterPrefab("Prefabs/Stage_Tutorial_Left", () => StagePiece("Stage_Tutorial_Left", Stage.StageKind.Left, true));
+            Engine.RegisterPrefab("Prefabs/Stage_Tutorial_Right", () => StagePiece("Stage_Tutorial_Right", Stage.StageKind.Right, true));
             Engine.RegisterPrefab("Prefabs/mappy", MappyPrefab);
             Engine.RegisterPrefab("Prefabs/target_radio", () => ItemPrefab("target_radio", "BoomBox"));
             Engine.RegisterPrefab("Prefabs/TV", () => ItemPrefab("TV", "Television"));
@@ -64,7 +67,7 @@ namespace Player
         }
 
         /// <summary>One stage piece: cells, floors with their tap roots, walls and the trigger zones.</summary>
-        public static GameObject StagePiece(string name, Stage.StageKind kind, string floorRoot)
+        public static GameObject StagePiece(string name, Stage.StageKind kind, bool tutorial = false)
         {
             var root = Go(name);
             var stage = root.Add<Stage>();
@@ -128,18 +131,19 @@ namespace Player
             Sensor<ScrollTrigger>("ScrollTriggerLeft", root.transform, -2 * Column, 0.1f);
             Sensor<ScrollTrigger>("ScrollTriggerRight", root.transform, 2 * Column, 0.1f);
 
-            Trampoline(root.transform, -2 * Column, kind == Stage.StageKind.NonScroll || kind == Stage.StageKind.Left ? "left" : "middle");
-            Trampoline(root.transform, 2 * Column, kind == Stage.StageKind.NonScroll || kind == Stage.StageKind.Right ? "right" : "middle");
+            Trampoline(root.transform, -2 * Column, kind == Stage.StageKind.NonScroll || kind == Stage.StageKind.Left ? "left" : "middle", tutorial);
+            Trampoline(root.transform, 2 * Column, kind == Stage.StageKind.NonScroll || kind == Stage.StageKind.Right ? "right" : "middle", tutorial);
             return root;
         }
 
-        public static void Trampoline(Transform parent, float x, string side)
+        public static void Trampoline(Transform parent, float x, string side, bool tutorial)
         {
             var go = Go("Trampoline", parent, null, "Trampoline", x, -4.3f);
             go.Box(0.6f, 0.2f, true);
             go.Audio("se_trampoline");
             var animator = go.Add<Animator>();
-            var trampoline = go.Add<Trampoline>().Set("isLeft", side == "left").Set("isMiddle", side == "middle");
+            MonoBehaviour trampoline = tutorial ? (MonoBehaviour)go.Add<TutorialTrampoline>() : go.Add<Trampoline>();
+            trampoline.Set("isLeft", side == "left").Set("isMiddle", side == "middle");
             foreach (var trigger in new[] { "LeftTrampoline", "RightTrampoline" })
                 Engine.AddAnimationEvent(animator, trigger, 0.3f, "TrampolineFinish");
             Engine.AddAnimationEvent(animator, "Default", 0f, "TrampolineStart");
