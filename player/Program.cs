@@ -20,6 +20,7 @@ namespace Player
             StageScene.Register();
             HomeScene.Register();
             TutorialScene.Register();
+            CollectionScene.Register();
         }
 
         public static int Main(string[] args)
