@@ -21,6 +21,7 @@ namespace Player
             HomeScene.Register();
             TutorialScene.Register();
             CollectionScene.Register();
+            CoffeeBreakScene.Register();
         }
 
         public static int Main(string[] args)
