@@ -22,6 +22,7 @@ namespace Player
             TutorialScene.Register();
             CollectionScene.Register();
             CoffeeBreakScene.Register();
+            DebugScene.Register();
         }
 
         public static int Main(string[] args)

@@ -550,10 +550,13 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) Frame();
         }
 
-        /// <summary>Clicks the Button on the active object of that name; false when there is none.</summary>
+        /// <summary>Clicks the Button on the active object of that name, or else the one whose label
+        /// reads that; false when there is none.</summary>
         public static bool Click(string name)
         {
-            var go = LiveObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<UI.Button>() != null);
+            var buttons = LiveObjects().Where(g => g.activeInHierarchy && g.GetComponent<UI.Button>() != null).ToList();
+            var go = buttons.LastOrDefault(g => g.name == name)
+                  ?? buttons.LastOrDefault(g => g.GetComponentInChildren<UI.Text>()?.text == name);
             var button = go?.GetComponent<UI.Button>();
             if (button == null || !button.enabled || !button.interactable) return false;
             button.onClick.Invoke();
