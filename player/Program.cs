@@ -90,6 +90,8 @@ namespace Player
                           + " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             var sprite = go.GetComponent<SpriteRenderer>();
             if (sprite != null) parts.Add("sprite " + (sprite.sprite != null ? sprite.sprite.name : "none") + (sprite.enabled ? " on" : " off"));
+            var animator = go.GetComponent<Animator>();
+            if (animator != null && Engine.AnimatorState(animator) != null) parts.Add("animator " + Engine.AnimatorState(animator));
             var children = go.transform.Cast<Transform>().Select(c => c.gameObject.name + (c.gameObject.activeSelf ? "+" : "-") + Sprite(c.gameObject)).ToList();
             if (children.Count > 0) parts.Add("children " + string.Join(" ", children));
             return string.Join("; ", parts);

@@ -534,6 +534,9 @@ namespace UnityEngine
             animator.events.Add((trigger, seconds, method));
         }
 
+        /// <summary>The trigger an animator played last (its state in the stand-in).</summary>
+        public static string AnimatorState(Animator animator) { return animator.state; }
+
         /// <summary>An audio clip of that length (the art is missing; only the length matters).</summary>
         public static AudioClip Clip(string name, float length)
         {
