@@ -80,7 +80,8 @@ namespace Player
 
         public static string Describe(GameObject go)
         {
-            var parts = new System.Collections.Generic.List<string> { go.name };
+            var p = go.transform.position;
+            var parts = new System.Collections.Generic.List<string> { go.name + " at (" + p.x.ToString("0.00", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.00", CultureInfo.InvariantCulture) + ")" };
             var text = go.GetComponent<Text>();
             if (text != null) parts.Add("text \"" + text.text + "\"");
             var image = go.GetComponent<Image>();
