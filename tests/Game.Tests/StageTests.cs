@@ -89,6 +89,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EarlierStarsStayAndOnlyNewOnesAreMarkedNew()
+        {
+            Play.StartStage("Stage001", ("Life", 5), ("Stage001", 1));
+            Play.PlayToResult();
+            Prefs.Reload();
+            Assert.Equal(7, Prefs.GetInt("Stage001", 0));
+            Assert.Null(Play.Find("ClearConditions/1/NEW"));
+            Assert.NotNull(Play.Find("ClearConditions/2/NEW"));
+            Assert.NotNull(Play.Find("ClearConditions/3/NEW"));
+        }
+
+        [Fact]
         public void MappyTurnsAtAWall()
         {
             Play.StartStage("Stage002");
