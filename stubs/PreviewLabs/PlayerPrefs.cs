@@ -40,11 +40,7 @@ namespace PreviewLabs
             return Values.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-
         public static void SetInt(string key, int value) { Values[key] = value; }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteAll() { Values.Clear(); }
 

@@ -41,7 +41,7 @@ namespace UnityEngine
 
         internal class InputState
         {
-            public bool down, held, up;
+            public bool down, up;
             public Vector2 position;
             public int touches;
         }
@@ -547,8 +547,8 @@ namespace UnityEngine
         public static void Tap(float x, float y)
         {
             var p = new Vector2(x, y);
-            inputQueue.Enqueue(new InputState { down = true, held = true, position = p, touches = 1 });
-            inputQueue.Enqueue(new InputState { held = true, position = p, touches = 1 });
+            inputQueue.Enqueue(new InputState { down = true, position = p, touches = 1 });
+            inputQueue.Enqueue(new InputState { position = p, touches = 1 });
             inputQueue.Enqueue(new InputState { up = true, position = p });
             for (int i = 0; i < 3; i++) Frame();
         }

@@ -24,7 +24,6 @@ namespace UnityEngine
     public struct Vector3
     {
         public float x, y, z;
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -47,7 +46,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
     }
 
@@ -88,7 +86,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
         public static float realtimeSinceStartup { get { return Engine.realTime; } }
-        public static float time { get { return Engine.scaledTime; } }
     }
 
     public struct Touch
@@ -100,8 +97,6 @@ namespace UnityEngine
     {
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.input.down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.input.up; }
-        public static bool GetMouseButton(int button) { return button == 0 && Engine.input.held; }
-        public static Vector3 mousePosition { get { return Engine.input.position; } }
         public static int touchCount { get { return Engine.input.touches; } }
         public static Touch GetTouch(int index)
         {
@@ -244,7 +239,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public static int GetInt(string key, int defaultValue) { int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static void SetInt(string key, int value) { ints[key] = value; }
     }
 }
