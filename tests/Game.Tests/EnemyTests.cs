@@ -8,12 +8,6 @@ namespace Game.Tests
 {
     public class EnemyTests
     {
-        static bool RunUntil(System.Func<bool> done, float seconds)
-        {
-            for (int i = 0; i < seconds * 10 && !done(); i++) Engine.Run(0.1f);
-            return done();
-        }
-
         static bool ContinueShown() { return Play.Find("ContinueButton") != null; }
 
         static Door DoorAt(float y)
@@ -27,10 +21,10 @@ namespace Game.Tests
         {
             Play.StartStage("Stage013", ("Life", 5));
             var mappy = GameObject.FindWithTag("Mappy");
-            Assert.True(RunUntil(() => !GameController.isAlive_, 20));
+            Assert.True(Play.RunUntil(() => !GameController.isAlive_, 20));
             Engine.Run(1.5f);
             Assert.False(mappy.transform.GetChild(0).gameObject.activeSelf);
-            Assert.True(RunUntil(ContinueShown, 3));
+            Assert.True(Play.RunUntil(ContinueShown, 3));
             var gauge = Play.Find("ContinueGauge").GetComponent<Image>();
             Engine.Run(4);
             Assert.InRange(gauge.fillAmount, 0.4f, 0.6f);
@@ -41,15 +35,15 @@ namespace Game.Tests
         public void GaugeRunOutOrSkipShowsTheResultWithoutAStar()
         {
             Play.StartStage("Stage013", ("Life", 5));
-            Assert.True(RunUntil(ContinueShown, 25));
-            Assert.True(RunUntil(() => Play.Find("Result/ButtonGroup") != null, 15));
+            Assert.True(Play.RunUntil(ContinueShown, 25));
+            Assert.True(Play.RunUntil(() => Play.Find("Result/ButtonGroup") != null, 15));
             Assert.Equal(0, Prefs.GetInt("Stage013", 0));
 
             Play.StartStage("Stage013", ("Life", 5));
-            Assert.True(RunUntil(ContinueShown, 25));
+            Assert.True(Play.RunUntil(ContinueShown, 25));
             Engine.Run(0.5f);
             Engine.Click("ContinueSkipButton");
-            Assert.True(RunUntil(() => Play.Find("Result/ButtonGroup") != null, 8));
+            Assert.True(Play.RunUntil(() => Play.Find("Result/ButtonGroup") != null, 8));
             Assert.EndsWith("NEXT_off", Play.Find("Next").GetComponent<Image>().sprite.name);
         }
 
@@ -57,12 +51,12 @@ namespace Game.Tests
         public void ContinueSpendsALifeAndKeepsTakenItemsAndOpenedDoors()
         {
             Play.StartStage("Stage013", ("Life", 5));
-            Assert.True(RunUntil(ContinueShown, 25));
+            Assert.True(Play.RunUntil(ContinueShown, 25));
             Assert.Equal(1, GameController.itemCount);
             Assert.Equal(Door.State.Open, DoorAt(1.6f).presentState);
             Engine.Lines.Clear();
             Engine.Click("ContinueButton");
-            Assert.True(RunUntil(() => Play.Logged("scene load Stage"), 3));
+            Assert.True(Play.RunUntil(() => Play.Logged("scene load Stage"), 3));
             Prefs.Reload();
             Assert.Equal(4, Prefs.GetInt("Life", -1));
             Engine.Run(1.2f);
@@ -74,7 +68,7 @@ namespace Game.Tests
         public void ContinueWithoutLivesOffersTheRewardVideo()
         {
             Play.StartStage("Stage013", ("Life", 0));
-            Assert.True(RunUntil(ContinueShown, 25));
+            Assert.True(Play.RunUntil(ContinueShown, 25));
             Engine.Click("ContinueButton");
             Assert.True(Play.Find("SorryButton") != null);
             Engine.Click("SorryButton");
@@ -106,14 +100,14 @@ namespace Game.Tests
         public void PowerDoorBeamDestroysACatForTwoHundredAndItStaysGone()
         {
             Play.StartStage("Stage007", ("Life", 5));
-            Assert.True(RunUntil(() => GameObject.FindWithTag("Beam") != null, 5));
-            Assert.True(RunUntil(() => Play.Logged("200"), 5));
+            Assert.True(Play.RunUntil(() => GameObject.FindWithTag("Beam") != null, 5));
+            Assert.True(Play.RunUntil(() => Play.Logged("200"), 5));
             Assert.NotNull(GameObject.FindWithTag("DestroyScore"));
             Assert.Equal("00200", Play.Digits("Canvas/Score"));
             Assert.Single(GameObject.FindGameObjectsWithTag("Mewkies"));
-            Assert.True(RunUntil(ContinueShown, 25));
+            Assert.True(Play.RunUntil(ContinueShown, 25));
             Engine.Click("ContinueButton");
-            Assert.True(RunUntil(() => Play.Logged("scene load Stage"), 3));
+            Assert.True(Play.RunUntil(() => Play.Logged("scene load Stage"), 3));
             Engine.Run(1.2f);
             Assert.Single(GameObject.FindGameObjectsWithTag("Mewkies"));
         }
@@ -123,8 +117,8 @@ namespace Game.Tests
         {
             Play.StartStage("Stage008");
             var nyamco = GameObject.FindWithTag("Nyamco").GetComponent<Character>();
-            Assert.True(RunUntil(() => nyamco.presentState.GetStateName() == "Hide", 5));
-            Assert.True(RunUntil(() => GameController.itemCount == 0, 5));
+            Assert.True(Play.RunUntil(() => nyamco.presentState.GetStateName() == "Hide", 5));
+            Assert.True(Play.RunUntil(() => GameController.itemCount == 0, 5));
             Assert.Equal("01300", Play.Digits("Canvas/Score"));
             Assert.NotNull(GameObject.FindWithTag("nyamco1000"));
         }
@@ -134,9 +128,9 @@ namespace Game.Tests
         {
             Play.StartStage("Stage009");
             var camera = Camera.main.transform;
-            Assert.True(RunUntil(() => camera.position.x > 4.7f, 5));
-            Assert.True(RunUntil(() => camera.position.x > 9.5f, 8));
-            Assert.True(RunUntil(() => GameController.itemCount == 0, 8));
+            Assert.True(Play.RunUntil(() => camera.position.x > 4.7f, 5));
+            Assert.True(Play.RunUntil(() => camera.position.x > 9.5f, 8));
+            Assert.True(Play.RunUntil(() => GameController.itemCount == 0, 8));
             Assert.Equal(9.6f, camera.position.x, 3);
         }
 
@@ -144,14 +138,14 @@ namespace Game.Tests
         public void HurryAtThirtySecondsThenTimeUpDropsGosenzo()
         {
             Play.StartStage("Stage011");
-            Assert.True(RunUntil(() => Play.Find("Hurry") != null, 4));
+            Assert.True(Play.RunUntil(() => Play.Find("Hurry") != null, 4));
             Assert.Equal(0, Time.timeScale);
-            Assert.True(RunUntil(() => Play.Find("Hurry") == null, 3));
+            Assert.True(Play.RunUntil(() => Play.Find("Hurry") == null, 3));
             var bgm = GameObject.FindWithTag("GameController").GetComponent<AudioSource>();
             Assert.Equal("bgm_hurry", bgm.clip.name);
             Assert.True(bgm.isPlaying);
-            Assert.True(RunUntil(() => Engine.Find("Gosenzo(Clone)") != null, 32));
-            Assert.True(RunUntil(ContinueShown, 5));
+            Assert.True(Play.RunUntil(() => Engine.Find("Gosenzo(Clone)") != null, 32));
+            Assert.True(Play.RunUntil(ContinueShown, 5));
             Assert.True(Play.Find("Continue/TimeUp") != null);
         }
 

@@ -68,9 +68,16 @@ namespace Game.Tests
             return string.Concat(Play.Find(name).GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => i.sprite.name.Last()));
         }
 
+        /// <summary>Runs frames until done holds or the seconds pass; tells whether it holds.</summary>
+        public static bool RunUntil(Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 10 && !done(); i++) Engine.Run(0.1f);
+            return done();
+        }
+
         public static void PlayToResult(float seconds = 40)
         {
-            for (int i = 0; i < seconds * 2 && !Play.Logged("ad interstitial 0"); i++) Engine.Run(0.5f);
+            RunUntil(() => Logged("ad interstitial 0"), seconds);
         }
 
     }

@@ -75,9 +75,9 @@ namespace Game.Tests
             Play.StartStage("Stage001", ("Life", 5));
             var mappy = GameObject.FindWithTag("Mappy");
             Assert.True(mappy.GetComponent<SpriteRenderer>().enabled);
-            for (int i = 0; i < 60 && Play.Digits("Canvas/Score") == "00000"; i++) Engine.Run(0.5f);
+            Play.RunUntil(() => Play.Digits("Canvas/Score") != "00000", 30);
             Assert.Equal("00100", Play.Digits("Canvas/Score"));
-            for (int i = 0; i < 60 && Play.Digits("Canvas/Score") == "00100"; i++) Engine.Run(0.5f);
+            Play.RunUntil(() => Play.Digits("Canvas/Score") != "00100", 30);
             Assert.Equal("00300", Play.Digits("Canvas/Score"));
             Play.PlayToResult();
             Prefs.Reload();
@@ -106,7 +106,7 @@ namespace Game.Tests
             Play.StartStage("Stage002");
             var mappy = GameObject.FindWithTag("Mappy").transform;
             float startX = mappy.position.x;
-            for (int i = 0; i < 40 && mappy.localScale.x > 0; i++) Engine.Run(0.1f);
+            Play.RunUntil(() => mappy.localScale.x < 0, 4);
             Assert.True(mappy.localScale.x < 0);
             Assert.True(mappy.position.x > -1.8f && mappy.position.x < startX);
             Engine.Run(1);

@@ -48,7 +48,7 @@ namespace Game.Tests
             Assert.Equal(0, Time.timeScale);
             Engine.Tap(0, 0);
             Assert.False(Part("TrampolinePanel").enabled);
-            for (int i = 0; i < 60 && !CommentDisplay.startTutorial; i++) Engine.Run(0.1f);
+            Play.RunUntil(() => CommentDisplay.startTutorial, 6);
             Assert.True(Part("CommentDisplay").enabled);
             Engine.Tap(0, 0);
             Engine.Run(3.5f);
