@@ -69,10 +69,17 @@ namespace Player
             return go;
         }
 
-        static void Trigger<T>(Transform parent, params float[] xs) where T : Component
+        /// <summary>A trigger made of one box for each (centre x, width) given.</summary>
+        static void Trigger<T>(Transform parent, params (float x, float width)[] boxes) where T : Component
         {
             var go = Go(typeof(T).Name, parent, null, Layer);
-            foreach (var x in xs) go.AddComponent<BoxCollider2D>().Set("size", new Vector2(x < -20 ? 32f : 1f, 6f)).Set("offset", new Vector2(x < -20 ? x + 16f : x, 0)).Set("isTrigger", true);
+            foreach (var box in boxes)
+            {
+                var collider = go.AddComponent<BoxCollider2D>();
+                collider.size = new Vector2(box.width, 6f);
+                collider.offset = new Vector2(box.x, 0);
+                collider.isTrigger = true;
+            }
             go.Add<T>();
         }
 
@@ -80,9 +87,9 @@ namespace Player
         {
             var controller = Go("CoffeeBreakController");
             controller.Audio("bgm_coffee_break", 6);
-            Trigger<FirstTrigger>(controller.transform, 4f);
+            Trigger<FirstTrigger>(controller.transform, (4f, 1f));
             // right of the screen, and everything far to the left of it
-            Trigger<SecondTrigger>(controller.transform, 4.5f, -40f);
+            Trigger<SecondTrigger>(controller.transform, (4.5f, 1f), (-24f, 32f));
             controller.Add<CoffeeBreakController>();
         }
     }
