@@ -93,6 +93,8 @@ public class Beam : MonoBehaviour {
 				isLeft = false;
 				gameController.EnemyDestroyScore (destroyObject.Count, nyamcoFlag, transform.position.y, ref isLeft);
 				foreach (var enemy in destroyObject) {
+					// Another beam that collected this enemy may have destroyed it already.
+					if (enemy == null) continue;
 					var eCorpse = enemy.GetComponent<Character>();
 					// An enemy is removed and destroyed only if it is still in the shared list, so
 					// one hit by two beams is not removed twice. The score still counts all
@@ -109,6 +111,7 @@ public class Beam : MonoBehaviour {
 				isLeft = true;
 				gameController.EnemyDestroyScore (destroyObject.Count, nyamcoFlag, transform.position.y, ref isLeft);
 				foreach (var enemy in destroyObject) {
+					if (enemy == null) continue;
 					var eCorpse = enemy.GetComponent<Character>();
 					if(GameController.characters.Contains(eCorpse)) {
 						GameController.characters.Remove(eCorpse);

@@ -426,6 +426,11 @@ public class GameController : MonoBehaviour {
 	public bool continueClicked;
 
 	/// <summary>
+	/// Next or Continue already spent a life and waits for the reload.
+	/// </summary>
+	private bool lifeSpent;
+
+	/// <summary>
 	/// ステージ6と1はチュートリアル文を流したいので使用する
 	/// </summary>
 	private bool tutorialTextFlag;
@@ -466,6 +471,7 @@ public class GameController : MonoBehaviour {
 
 		PopupScript popup = continueObject.GetComponentInChildren<PopupScript>();
 		popup.SetEvent (() => {
+			if(lifeSpent) return;
 			AudioSource popupAudioSource = popup.GetComponent<AudioSource>();
 			// A missing "Life" key reads as -1 and is handled the same as having no lives left.
 			int life = PlayerPrefs.GetInt("Life", -1);
@@ -486,6 +492,7 @@ public class GameController : MonoBehaviour {
 				if(isNotDebug){
 					AudioSource bgmAudioSource = continueObject.GetComponent<AudioSource>();
 					bgmAudioSource.Stop();
+					lifeSpent = true;
 					LifeSubstraction(ref life);
 					StartCoroutine(WaitFinishLifeAnim());
 				}else{
@@ -519,6 +526,7 @@ public class GameController : MonoBehaviour {
 
 		NextStageButton next = resultObject.transform.FindChild("ButtonGroup").GetComponentInChildren<NextStageButton>();
 		next.SetEvent (() => {
+			if(lifeSpent) return;
 			AudioSource nextAudioSource = next.GetComponent<AudioSource>();
 			AudioClip clip = nextAudioSource.clip;
 			nextAudioSource.PlayOneShot(clip);
@@ -548,6 +556,7 @@ public class GameController : MonoBehaviour {
 						Destroy (DataManagerObj);
 					}
 					
+					lifeSpent = true;
 					LifeSubstraction(ref life);
 					StageGenerate.FileName = stageName;
 					StartCoroutine(WaitFinishLifeAnim());

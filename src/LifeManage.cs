@@ -90,6 +90,7 @@ public class LifeManage : MonoBehaviour {
                 CountDown = false;   // ライフ数が５で、回復を終了するとき。
                 time = HealTime;     // カウントダウンを開始するとき。
                 throughTime = 0;
+                prevTime = (int)Math.Truncate(Time.realtimeSinceStartup);
             } else {
                 CountDown = true;
             }

@@ -8,9 +8,14 @@ public class RetryButton : MonoBehaviour
     private GameObject blurObject;
     [SerializeField]
     private GameObject errorObject;
+    private bool lifeSpent;     // A retry already spent its life and waits for the reload.
 
     public void OnClick()
     {
+        if (lifeSpent)
+        {
+            return;
+        }
         // A missing "Life" key reads as -1, so a fresh install falls into the no-lives branch
         // below.
         var myLife = PreviewLabs.PlayerPrefs.GetInt("Life", -1);
@@ -34,6 +39,7 @@ public class RetryButton : MonoBehaviour
                 var obj = GameObject.Find("DataManager");
                 Destroy(obj);
             }
+            lifeSpent = true;
             myLife--;
             PreviewLabs.PlayerPrefs.SetInt("Life", myLife);
             PreviewLabs.PlayerPrefs.Flush();

@@ -31,10 +31,12 @@ public class SNSPosting : MonoBehaviour
 
     /// <summary>
     /// CaptureScreenshot writes the file asynchronously, so the loop waits until the file exists
-    /// with a nonzero length before sharing.
+    /// with a nonzero length before sharing. The earlier capture is deleted first, so only the new
+    /// one ends the wait.
     /// </summary>
     IEnumerator Share()
     {
+        File.Delete(imagePath);
         Application.CaptureScreenshot(CaptureFilePath);
 
         Handheld.SetActivityIndicatorStyle(AndroidActivityIndicatorStyle.Small);

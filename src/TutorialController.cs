@@ -581,7 +581,7 @@ public class TutorialController : MonoBehaviour
 		string stages = stage.Substring (5, 3);
 		int stagesInt = int.Parse (stages);
 
-		if ((int)starCount <= stagesInt) {
+		if ((getStar | (int)starCount) == getStar) {
 			return;
 		}
 

@@ -104,8 +104,10 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => !((Component)(object)c).destroyed); }
+        // As in Unity, asking a destroyed object for a component throws.
+        public Component GetComponent(Type type) { Alive(); return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+        public T GetComponent<T>() { Alive(); return components.OfType<T>().FirstOrDefault(c => !((Component)(object)c).destroyed); }
+        void Alive() { if (destroyed) throw new MissingReferenceException("the GameObject " + name + " has been destroyed"); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -141,6 +143,11 @@ namespace UnityEngine
         {
             return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Component : Object

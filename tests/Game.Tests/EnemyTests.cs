@@ -56,6 +56,7 @@ namespace Game.Tests
             Assert.Equal(Door.State.Open, DoorAt(1.6f).presentState);
             Engine.Lines.Clear();
             Engine.Click("ContinueButton");
+            Engine.Click("ContinueButton");
             Assert.True(Play.RunUntil(() => Play.Logged("scene load Stage"), 3));
             Prefs.Reload();
             Assert.Equal(4, Prefs.GetInt("Life", -1));
@@ -110,6 +111,19 @@ namespace Game.Tests
             Assert.True(Play.RunUntil(() => Play.Logged("scene load Stage"), 3));
             Engine.Run(1.2f);
             Assert.Single(GameObject.FindGameObjectsWithTag("Mewkies"));
+
+            // A second beam a step ahead of the first collects the same cat and destroys it
+            // first: the first beam then scores once more and goes away.
+            Play.StartStage("Stage007", ("Life", 5));
+            Assert.True(Play.RunUntil(() => GameObject.FindWithTag("Beam") != null, 5));
+            Engine.Run(0.5f);
+            var first = GameObject.FindWithTag("Beam").transform;
+            var second = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Beam"), first.position + new Vector3(-Beam.Speed, 0, 0), Quaternion.identity);
+            second.transform.localScale = first.localScale;
+            second.GetComponent<Beam>().isRadiationing = true;
+            Assert.True(Play.RunUntil(() => GameObject.FindWithTag("Beam") == null, 5));
+            Assert.Equal("00400", Play.Digits("Canvas/Score"));
+            Play.NoErrors();
         }
 
         [Fact]

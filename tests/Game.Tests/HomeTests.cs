@@ -30,6 +30,11 @@ namespace Game.Tests
             Assert.Equal(5, Life());
             Engine.Run(1);
             Assert.Null(Play.Find("LifeTime"));
+            // After more than five full minutes, a spent life takes five minutes to come back.
+            Engine.Run(301);
+            Prefs.SetInt("Life", 4);
+            Engine.Run(1);
+            Assert.Equal(4, Life());
         }
 
         [Fact]

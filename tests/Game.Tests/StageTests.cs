@@ -119,6 +119,7 @@ namespace Game.Tests
             Play.StartStage("Stage001", ("Life", 5));
             Play.PlayToResult();
             Assert.True(Engine.Click("Next"));
+            Engine.Click("Next");
             Engine.Run(1);
             Prefs.Reload();
             Assert.Equal(4, Prefs.GetInt("Life", -1));
@@ -129,6 +130,7 @@ namespace Game.Tests
 
             Play.StartStage("Stage003", ("Life", 2));
             Play.PlayToResult();
+            Engine.Click("Retry");
             Engine.Click("Retry");
             Engine.Run(1);
             Prefs.Reload();
