@@ -35,9 +35,9 @@ public class AdVideoButton : MonoBehaviour {
 
         //テスト
         int life = PlayerPrefs.GetInt("Life", -1);
-        // Adds one life before the video starts, so a reward that never arrives still leaves this
-        // extra life.
-        PlayerPrefs.SetInt("Life", life + 1);
+        // Adds one life before the video starts, up to the maximum of 5, so a reward that never
+        // arrives still leaves this extra life.
+        PlayerPrefs.SetInt("Life", System.Math.Min(life + 1, LifeManage.LifeMax));
         PlayerPrefs.Flush();
 
         adVideoObj.SetActive(true);
@@ -138,7 +138,7 @@ public class AdVideoButton : MonoBehaviour {
             if (!resultFlag) {
 	            GameObject audio = GameObject.FindWithTag("AudioManager");
 		        AudioSource bgm = audio.GetComponent<AudioSource>();
-			    bgm.mute = false;
+			    bgm.mute = PlayerPrefs.GetInt(BGMManager.BGMPrefs, -1) == (int)BGMManager.State.Off;
 			}
 
 			break;

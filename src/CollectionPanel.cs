@@ -251,6 +251,7 @@ public class CollectionPanel : MonoBehaviour {
 		using (TextReader stageStream = new StringReader(www.text)) {
 			ReadSecretTextImpl(stageStream);
 		}
+		www.Dispose();
 	}
 
 	private void ReadSecretTextImpl(TextReader stageStream) {		

@@ -67,6 +67,7 @@ public class CommentDisplay : MonoBehaviour
             // 一行ずつステージデータを読み込む
             ReadStageTutorialText(stageStream);
         }
+        www.Dispose();
 
         while (true)
         {

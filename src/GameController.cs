@@ -784,6 +784,7 @@ public class GameController : MonoBehaviour {
 				using(TextReader stageStream = new StringReader(www.text)){
 					ReadStageTutorialText(stageStream);
 				}
+				www.Dispose();
 			}
 
 

@@ -8,9 +8,9 @@ public class LifeTime : MonoBehaviour {
 	private void Update () {
 		// 現時点でのライフを取得し、ライフが最大値（５）ならば、回復までの時刻を示す文字列の表示をやめる。
 		int life = PreviewLabs.PlayerPrefs.GetInt ("Life", 0);
-        // The object is deactivated, but the rest of this frame still runs.
         if (life >= 5) {
             this.gameObject.SetActive (false);
+            return;
         }
         
         // ライフがまだ回復可能ならばオブジェクトの画像を変更し続ける。

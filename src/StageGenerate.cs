@@ -277,6 +277,7 @@ public class StageGenerate : MonoBehaviour
             // 一行ずつステージデータを読み込む
             this.StageReadLine(stageStream);
         }
+        www.Dispose();
 
         // This is counted after parsing, so on the very first load PlayCount is already 1 when
         // SetStageData runs. enemyResurrection entries are seeded only on that pass.
@@ -309,8 +310,7 @@ public class StageGenerate : MonoBehaviour
             string value;
 
             // The pattern is not anchored, so any key containing "ss", "sl", "sm" or "sr" anywhere
-            // counts as a divider. A key that matches but is none of the four exact strings leaves
-            // the empty GameObject in place.
+            // counts as a divider, and it has to be one of the four exact strings.
             if (Regex.IsMatch(key, STAGE_MATCH_STR))
             {
                 // メンバ初期化メソッドを実行（共通の初期化処理）
@@ -320,7 +320,7 @@ public class StageGenerate : MonoBehaviour
                 this.wallColumn = 0;
 
                 // 取得した区切りの情報に合わせてステージ構造を生成
-                GameObject obj = new GameObject();
+                GameObject obj = null;
 
                 // The single and left segments are instantiated at their prefab position without
                 // advancing nowPosition, so they sit at x = 0.

@@ -184,6 +184,7 @@ using System.Text.RegularExpressions;
 		{
 			StageReadLine(stageStream);
 		}
+		www.Dispose();
 		TutorialController.PlayCount++;
 	}
 
@@ -203,9 +204,7 @@ using System.Text.RegularExpressions;
 				// Each section restarts its floor and wall rows from zero.
 				this.floorColumn= 0;
 				this.wallColumn = 0;
-				// This placeholder object is always created and is left in the scene when one of
-				// the branches below replaces it.
-				GameObject map = new GameObject();
+				GameObject map = null;
 				if (key == STAGE_SINGLE){
 					map = Instantiate(Resources.Load(Prefabs + StageOfNonScroll)) as GameObject;
 				}

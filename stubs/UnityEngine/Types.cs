@@ -222,7 +222,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads a local file (a path or a file:// address) at once.</summary>
-    public sealed class WWW : YieldInstruction
+    public sealed class WWW : YieldInstruction, IDisposable
     {
         public readonly string text;
         public readonly string error;
@@ -232,6 +232,8 @@ namespace UnityEngine
             if (File.Exists(path)) text = File.ReadAllText(path);
             else { text = ""; error = "not found: " + url; }
         }
+        // The file is read whole at once; nothing stays held to release.
+        public void Dispose() { }
     }
 
     /// <summary>Unity's own preference store (the game mostly uses PreviewLabs'); kept in memory.</summary>
