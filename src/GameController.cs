@@ -492,7 +492,6 @@ public class GameController : MonoBehaviour {
 				if(isNotDebug){
 					AudioSource bgmAudioSource = continueObject.GetComponent<AudioSource>();
 					bgmAudioSource.Stop();
-					lifeSpent = true;
 					LifeSubstraction(ref life);
 					StartCoroutine(WaitFinishLifeAnim());
 				}else{
@@ -556,7 +555,6 @@ public class GameController : MonoBehaviour {
 						Destroy (DataManagerObj);
 					}
 					
-					lifeSpent = true;
 					LifeSubstraction(ref life);
 					StageGenerate.FileName = stageName;
 					StartCoroutine(WaitFinishLifeAnim());
@@ -1832,6 +1830,7 @@ public class GameController : MonoBehaviour {
 		
 		PlayerPrefs.SetInt ("Life", life);
 		PlayerPrefs.Flush ();
+		lifeSpent = true;
 	}
 
 	/// <summary>
