@@ -430,7 +430,8 @@ namespace UnityEngine
         }
 
         // ---- the frame ----
-        /// <summary>Runs one frame of the loop (PLAN section 3 gives the order).</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate and contacts (unless paused), Update, animation
+        /// events, coroutines, EveryUpdate, then destroys and scene loads.</summary>
         public static void Frame()
         {
             frame++;
