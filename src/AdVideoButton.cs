@@ -125,8 +125,8 @@ public class AdVideoButton : MonoBehaviour {
 			int life = PlayerPrefs.GetInt("Life", -1);
 			int Recovery = life +RecoveryLimit;
 			// Caps at 5: 4 lives plus 2 gives 5.
-			if (Recovery >= 5) {
-				PlayerPrefs.SetInt ("Life", 5);
+			if (Recovery >= LifeManage.LifeMax) {
+				PlayerPrefs.SetInt ("Life", LifeManage.LifeMax);
 				PlayerPrefs.Flush ();
 			} else {
 				PlayerPrefs.SetInt ("Life", Recovery);

@@ -1824,9 +1824,9 @@ public class GameController : MonoBehaviour {
 	private void LifeSubstraction(ref int life){
 
 		//事故処理。ライフの要素は0～5の間に収める
-		if(life > 5) life = 5;
+		if(life > LifeManage.LifeMax) life = LifeManage.LifeMax;
 		life -= 1;
-		if(life < 0) life = 0;
+		if(life < LifeManage.LifeMin) life = LifeManage.LifeMin;
 		
 		PlayerPrefs.SetInt ("Life", life);
 		PlayerPrefs.Flush ();

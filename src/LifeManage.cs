@@ -85,8 +85,7 @@ public class LifeManage : MonoBehaviour {
         prevTime = (int)Math.Truncate(Time.realtimeSinceStartup);
         while (true) {
             int life = PreviewLabs.PlayerPrefs.GetInt(Life, LifeMin - 1);
-            // Hard-coded 5, matching LifeMax.
-            if (5 <= life){
+            if (LifeMax <= life){
                 CountDown = false;   // ライフ数が５で、回復を終了するとき。
                 time = HealTime;     // カウントダウンを開始するとき。
                 throughTime = 0;

@@ -8,7 +8,7 @@ public class LifeTime : MonoBehaviour {
 	private void Update () {
 		// 現時点でのライフを取得し、ライフが最大値（５）ならば、回復までの時刻を示す文字列の表示をやめる。
 		int life = PreviewLabs.PlayerPrefs.GetInt ("Life", 0);
-        if (life >= 5) {
+        if (life >= LifeManage.LifeMax) {
             this.gameObject.SetActive (false);
             return;
         }

@@ -13,15 +13,15 @@ public class ShowLifeForDebug : MonoBehaviour {
         // and -1 shows none.
         var life = PreviewLabs.PlayerPrefs.GetInt("Life", 0);
 
-        if (life < 0)
+        if (life < LifeManage.LifeMin)
         {
 
-            life = 0;
+            life = LifeManage.LifeMin;
         }
-        else if (life > 5)
+        else if (life > LifeManage.LifeMax)
         {
 
-            life = 5;
+            life = LifeManage.LifeMax;
         }
 
         var image = GetComponentsInChildren<Image>();
@@ -48,7 +48,7 @@ public class ShowLifeForDebug : MonoBehaviour {
             var image = GetComponentsInChildren<Image>();
             for (int i = 0; i < image.Length; i++)
             {
-                if (i < 5)
+                if (i < LifeManage.LifeMax)
                 {
                     image[i].sprite = Resources.Load<Sprite>(LifeSpritePath + "Heart");
                 }

@@ -74,12 +74,11 @@ public class Title : MonoBehaviour {
                 int restLife = CheckLife();
                 // A returning player with no saved life gets 0, not 5.
                 if (restLife < 0) { //初回起動 or 異常値
-                    SaveLife (0);
+                    SaveLife (LifeManage.LifeMin);
                 }
                 SceneManager.LoadScene (HomeScene); //ゲーム開始(ホーム画面へ)
             } else if (played < 0) { //初回起動 or 異常値
-                int  firstLife = 5;
-                SaveLife (firstLife);
+                SaveLife (LifeManage.LifeMax);
                 SceneManager.LoadScene (TutorialScene); //チュートリアルへ
             }
         }

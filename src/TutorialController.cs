@@ -196,7 +196,7 @@ public class TutorialController : MonoBehaviour
 	//コルーチンを使う場合はStart
 	IEnumerator Start()
 	{
-		life = 5;
+		life = LifeManage.LifeMax;
 		// Must be set before ReadStageData so the tutorial stage file is the one loaded.
 		TutorialGenerate.FileName = Tutorial;
 		yield return StartCoroutine( tutorialGenerate.ReadStageData() );
