@@ -19,7 +19,7 @@ public abstract class Character : MonoBehaviour
     //最大速度定数
     public const float MAXFALL = -3.9f;
     /// <summary>
-    /// Speed caps. Falling is negative y, so MAXFALL is below zero.
+    /// The lowest and highest y of the up-down bounce, where UpDownState turns round.
     /// </summary>
     public const float MAXJUMP = 3.1f;
 

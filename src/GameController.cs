@@ -1571,7 +1571,7 @@ public class GameController : MonoBehaviour {
 			float TargetPoint;
 			float MovePoint;
 			if(isLeft){
-				TargetPoint = HurryTargetPoint;
+				TargetPoint = -ScoreTargetUnit;
 				MovePoint = ScoreMoveUnit;
 			}else{
 				TargetPoint = ScoreTargetUnit;

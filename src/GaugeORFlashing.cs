@@ -22,8 +22,8 @@ public class GaugeORFlashing : MonoBehaviour
     private State presentState = State.Flashing;
 
     /// <summary>
-    /// Enum values are stored in save data: Gauge is 0 and Flashing is 1, and the click handlers
-    /// write those literals.
+    /// Enum values are stored in save data: Gauge is 0 and Flashing is 1, as the click handlers
+    /// write them.
     /// </summary>
     private enum State{
         Gauge,
@@ -59,7 +59,7 @@ public class GaugeORFlashing : MonoBehaviour
         Tap.Gaugeflag = true;
         {   
             //選択状態を保存
-            PlayerPrefs.SetInt(GorF,0);
+            PlayerPrefs.SetInt(GorF,(int)State.Gauge);
             // Flushed on every click so the mode choice is written immediately.
             PlayerPrefs.Flush();
             //子の画像のマテリアルをリセット
@@ -89,8 +89,7 @@ public class GaugeORFlashing : MonoBehaviour
         Tap.Gaugeflag = false;
         {   
             //選択状態を保存
-            PlayerPrefs.SetInt(GorF,1);
-            // Writes 1, which must stay equal to State.Flashing for Start to read it back.
+            PlayerPrefs.SetInt(GorF,(int)State.Flashing);
             PlayerPrefs.Flush();
             //子の画像のマテリアルをリセット
             Image[] imageTransform = GetComponentsInChildren<Image> ();

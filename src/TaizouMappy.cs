@@ -9,9 +9,6 @@ public class TaizouMappy : MonoBehaviour {
     }
 
     private const float ThrowMoriPosition = -1.15f;
-    /// <summary>
-    /// Unused here; the checks below repeat these values inline.
-    /// </summary>
     private const float ExtendMoriPosition = -0.35f;
 
     State presentState;
@@ -63,14 +60,14 @@ public class TaizouMappy : MonoBehaviour {
                 float taizouXPosition = transform.position.x;
                 // The tail renderer is shown once the tip is 0.35 units left of the body. With the
                 // body at x = 1, that is at tip x ≤ 0.65.
-                if (tipLocalPos.x <= taizouXPosition - 0.35f && !tailRenderer.enabled) {
+                if (tipLocalPos.x <= taizouXPosition + ExtendMoriPosition && !tailRenderer.enabled) {
                     print(tipLocalPos.x);
                     tailRenderer.enabled = true;
                 }
 
                 // Throw ends once the tip is 1.15 units left of the body; the body does not move
                 // during Throw.
-                if (tipLocalPos.x <= taizouXPosition - 1.15f) {
+                if (tipLocalPos.x <= taizouXPosition + ThrowMoriPosition) {
                     presentState = State.DD;
                     animator.SetTrigger("DD");
                 }

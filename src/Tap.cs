@@ -131,7 +131,7 @@ public class Tap : MonoBehaviour
         }
 
         // 待機時間ゼロ、つまり消さないなら固定化処理終了。
-        if ((WaitTime == 0)) {
+        if ((WaitTime == Unlimit)) {
             yield break;
         }
 

@@ -102,7 +102,7 @@ public class TutorialController : MonoBehaviour
 	public static Dictionary<Item.Name, int> itemScore = new Dictionary<Item.Name, int>
 	{
 		{Item.Name.BoomBox, 100},
-		{Item.Name.Television, MewkiesScore},
+		{Item.Name.Television, 200},
 		{Item.Name.PC, 300},
 		{Item.Name.Picture, 400},
 		{Item.Name.CashBox, 500}

@@ -47,7 +47,7 @@ public class UpDownState : State
   private void Fall()
   {
     //現在の位置
-    if (character.transform.position.y >= -3.9f)
+    if (character.transform.position.y >= Character.MAXFALL)
     {
 
       var currentPosition = character.transform.position;
@@ -66,7 +66,7 @@ public class UpDownState : State
   private void Jump()
   {
     //現在の位置
-    if (character.transform.position.y <= 3.1f)
+    if (character.transform.position.y <= Character.MAXJUMP)
     {
       var currentPosition = character.transform.position;
       currentPosition.y += character.jumpSpeed;
