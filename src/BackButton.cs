@@ -6,15 +6,15 @@ using UnityEngine;
 /// </summary>
 public class BackButton : MonoBehaviour
 {
-    private Action continueRes = null;
+    private Action clickAction = null;
 
-    public void SetEvent(Action pos)
+    public void SetEvent(Action action)
     {
-        continueRes = pos;
+        clickAction = action;
     }
 
     public void OnClick()
     {
-        if (continueRes != null) continueRes();
+        if (clickAction != null) clickAction();
     }
 }

@@ -7,15 +7,15 @@ using UnityEngine;
 /// </summary>
 public class Banner : MonoBehaviour
 {
-	private Action continueRes = null;
+	private Action clickAction = null;
 
-	public void SetEvent( Action pos )
+	public void SetEvent( Action action )
 	{
-		continueRes = pos;
+		clickAction = action;
 	}
 
 	public void OnClick()
 	{
-		if( continueRes != null ) continueRes();
+		if( clickAction != null ) clickAction();
 	}
 }

@@ -49,12 +49,12 @@ public class FloorCheckTrigger : MonoBehaviour
         {
             // The trigger's tag says which side it guards; a character moving away from that side
             // is checked against the middle floor.
-            bool flag = gameObject.CompareTag("LeftTrigger");
-            if (character.LeftDirection() && flag == true)
+            bool isLeftTrigger = gameObject.CompareTag("LeftTrigger");
+            if (character.LeftDirection() && isLeftTrigger == true)
             {
                 CheckFloorAndChangeCharaStateDelegate(Left, -1, character);
             }
-            else if (character.RightDirection() && flag == false)
+            else if (character.RightDirection() && isLeftTrigger == false)
             {
                 CheckFloorAndChangeCharaStateDelegate(Right, 1, character);
             }
@@ -104,12 +104,12 @@ public class FloorCheckTrigger : MonoBehaviour
         // ジャンプオフする床の位置.
         int yMostPosition;
 
-        bool charFlag = gameObject.CompareTag("LeftTrigger");
-        if (character.LeftDirection() && charFlag == true)
+        bool isLeftTrigger = gameObject.CompareTag("LeftTrigger");
+        if (character.LeftDirection() && isLeftTrigger == true)
         {
             yMostPosition = Left;
         }
-        else if (character.RightDirection() && charFlag == false)
+        else if (character.RightDirection() && isLeftTrigger == false)
         {
             yMostPosition = Right;
         }

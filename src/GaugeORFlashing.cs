@@ -97,13 +97,13 @@ public class GaugeORFlashing : MonoBehaviour
                 image.material = null;
             }
             {   //フラッシングを押すと選択状態になる
-                Image GaugeImage = GetComponent<Image> ();
+                Image FlashingImage = GetComponent<Image> ();
                 // Same highlight step as the gauge handler, but applied to this object with the
                 // gauge button greyed.
-                GaugeImage.material = Resources.Load ("Material/yellow") as Material;
+                FlashingImage.material = Resources.Load ("Material/yellow") as Material;
                 {   //フラッシング選択状態でゲージを押すと未選択になる
-                    Image[] FlashingImage = gauge.GetComponentsInChildren<Image> ();
-                    foreach (Image image in FlashingImage) {
+                    Image[] GaugeImage = gauge.GetComponentsInChildren<Image> ();
+                    foreach (Image image in GaugeImage) {
                         image.material = Resources.Load ("Material/Grey") as Material;
                     }
                 }

@@ -63,8 +63,7 @@ public class JumpOffState : State
     {
         startPosition = character.transform.position;
         presentPosition = startPosition;
-        var stageXPosition = 0.0f;
-        stageXPosition = stageInterval * mostTrigger;
+        var offsetX = stageInterval * mostTrigger;
         // Facing left (positive scale) steps x by -0.05, and facing right by +0.05. A scale of 0
         // keeps the previous dx.
         if (character.LeftDirection())
@@ -76,9 +75,8 @@ public class JumpOffState : State
             dx = DX;
         }
 
-        // this.stageXPosition is the field set through SetJumpOff, and the local holds only the
-        // offset. End y is 0, but only x is checked.
-        endPosition = new Vector2(this.stageXPosition + stageXPosition, 0);
+        // stageXPosition is set through SetJumpOff. End y is 0, but only x is checked.
+        endPosition = new Vector2(stageXPosition + offsetX, 0);
         character.isFirstJumpOff = false;
 
         // Arrival depends on which side of the start the end lies. dx must point toward

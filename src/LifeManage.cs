@@ -120,13 +120,13 @@ public class LifeManage : MonoBehaviour {
     /// resume.
     /// </summary>
     private void OnApplicationPause () {
-        System.DateTime nine = DateTime.Now;
-        PreviewLabs.PlayerPrefs.SetInt(Year, nine.Year);
-        PreviewLabs.PlayerPrefs.SetInt(Month, nine.Month);
-        PreviewLabs.PlayerPrefs.SetInt(Day, nine.Day);
-        PreviewLabs.PlayerPrefs.SetInt(Hour, nine.Hour);
-        PreviewLabs.PlayerPrefs.SetInt(Minute, nine.Minute);
-        PreviewLabs.PlayerPrefs.SetInt(Second, nine.Second);
+        System.DateTime now = DateTime.Now;
+        PreviewLabs.PlayerPrefs.SetInt(Year, now.Year);
+        PreviewLabs.PlayerPrefs.SetInt(Month, now.Month);
+        PreviewLabs.PlayerPrefs.SetInt(Day, now.Day);
+        PreviewLabs.PlayerPrefs.SetInt(Hour, now.Hour);
+        PreviewLabs.PlayerPrefs.SetInt(Minute, now.Minute);
+        PreviewLabs.PlayerPrefs.SetInt(Second, now.Second);
         PreviewLabs.PlayerPrefs.SetInt (Timer, time);
         PreviewLabs.PlayerPrefs.Flush ();                            // PlayerPrefsへ保存。
     }

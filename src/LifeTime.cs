@@ -28,11 +28,11 @@ public class LifeTime : MonoBehaviour {
             int restTime = showTimeSpriteNow / 60;
             lifeTimerImageObjects[0].sprite = Resources.Load<Sprite> (CapitalPath + restTime);
 
-				int espresso = (showTimeSpriteNow % 60) / 1 % 10;	
-				int moca = (showTimeSpriteNow % 60) / 10 % 10;
+				int onesPlace = (showTimeSpriteNow % 60) / 1 % 10;	
+				int tensPlace = (showTimeSpriteNow % 60) / 10 % 10;
 
-		lifeTimerImageObjects[2].sprite = Resources.Load<Sprite> (CapitalPath + moca);
-		lifeTimerImageObjects[3].sprite = Resources.Load<Sprite> (CapitalPath + espresso);
+		lifeTimerImageObjects[2].sprite = Resources.Load<Sprite> (CapitalPath + tensPlace);
+		lifeTimerImageObjects[3].sprite = Resources.Load<Sprite> (CapitalPath + onesPlace);
         }
     }
 }

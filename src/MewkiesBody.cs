@@ -307,17 +307,17 @@ public class MewkiesBody : Body
 
 		Beam beam = beamObject.GetComponent<Beam>();
 
-		int location;
+		int direction;
 
 		// Knockback direction is the sign opposite the beam's facing: a left-facing beam gives +1,
 		// otherwise -1.
 		if(beam.LeftDirection()){
 
-			location = 1;
+			direction = 1;
 
 		}else{
 
-			location = -1;
+			direction = -1;
 
 		}
 
@@ -334,7 +334,7 @@ public class MewkiesBody : Body
 
 		character.ChangeLayer (Character.Layer.Damage);
 
-		mewkies.beamHit.direction = location;
+		mewkies.beamHit.direction = direction;
 
 		// Kinematic so physics stops moving the body while the beam-hit state drives it.
 		character.GetComponent<Rigidbody2D> ().isKinematic = true;

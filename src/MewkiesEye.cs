@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Forwards what the enemy sees to its root object by message, skipping floors.
+/// Forwards the floors the enemy sees to its root object by message.
 /// </summary>
 public class MewkiesEye : CharacterEye
 {
@@ -16,10 +16,10 @@ public class MewkiesEye : CharacterEye
 
 	void OnTriggerEnter2D(Collider2D c) {
 
-		bool isFloor =
+		bool nullFlag =
 			UnityDevelopUtility<Floor>.GetComponentNullCheck(c.gameObject);
 
-		if (isFloor) {
+		if (nullFlag) {
 
 			return;
 		}		

@@ -6,17 +6,17 @@ using UnityEngine;
 /// </summary>
 public class NextStageButton : MonoBehaviour
 {
-    private System.Action continueRes;
+    private System.Action clickAction;
 
-    public void SetEvent(System.Action pos)
+    public void SetEvent(System.Action action)
     {
-        continueRes = pos;
+        clickAction = action;
     }
     public void OnClick()
     {
-        if (continueRes != null)
+        if (clickAction != null)
         {
-            continueRes();
+            clickAction();
         }
     }
 }

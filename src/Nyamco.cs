@@ -228,23 +228,22 @@ public class Nyamco : Character
 	
 	void CheckFloor(GameObject cObject){
 		
-		bool isFloor =
+		bool nullFlag =
 			UnityDevelopUtility<Floor>.GetComponentNullCheck(cObject);
 		
-		// Jump-on setup only happens when the seen object is not a floor, yet it then reads a
-		// Floor from it.
-		if (isFloor) {
+		// Jump-on setup only happens when the seen object is a floor.
+		if (nullFlag) {
 			
 			return;
 		}
 
-		float jumpPellet, jumpSpeed;
+		float dy, targetY;
 
-		jumpPellet = 0.075f;
+		dy = 0.075f;
 
-		jumpSpeed = 0.5f;
+		targetY = 0.5f;
 
-		charaStateFactory.SetJumpOn(jumpPellet, jumpSpeed);
+		charaStateFactory.SetJumpOn(dy, targetY);
 
 		Floor floor = cObject.GetComponent<Floor>();
 

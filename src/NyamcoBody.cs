@@ -301,15 +301,15 @@ public class NyamcoBody : Body
 		
 		Beam beam = beamObject.GetComponent<Beam>();
 		
-		int location;
+		int direction;
 		
 		if(beam.LeftDirection()){
 			
-			location = 1;
+			direction = 1;
 			
 		}else{
 			
-			location = -1;
+			direction = -1;
 			
 		}
 		
@@ -329,7 +329,7 @@ public class NyamcoBody : Body
 		
 		character.ChangeLayer (Character.Layer.Damage);
 		
-		nyamco.beamHit.direction = location;
+		nyamco.beamHit.direction = direction;
 		
 		character.GetComponent<Rigidbody2D> ().isKinematic = true;
 		

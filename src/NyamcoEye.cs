@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Passes non-floor sightings to the parent Nyamco by message.
+/// Passes floor sightings to the parent Nyamco by message.
 /// </summary>
 public class NyamcoEye : CharacterEye
 {
@@ -18,10 +18,10 @@ public class NyamcoEye : CharacterEye
 
 	void OnTriggerEnter2D(Collider2D c) {
 		
-		bool isFloor =
+		bool nullFlag =
 			UnityDevelopUtility<Floor>.GetComponentNullCheck(c.gameObject);
 		
-		if (isFloor) {
+		if (nullFlag) {
 			
 			return;
 		}

@@ -120,11 +120,11 @@ public class NyamcoFoot : Foot
     {
         Vector3 scale = this.character.transform.localScale;
         Nyamco nyamco = this.character as Nyamco;
-        float walkSpeed = 0.05f;
-        float cap = 0.2f;
+        float dy = 0.05f;
+        float targetY = 0.2f;
         // The jump parameters are set for every flag value, even one that matches no branch and
         // launches nothing.
-        character.charaStateFactory.SetJumpOn(walkSpeed, cap);
+        character.charaStateFactory.SetJumpOn(dy, targetY);
 
         // This matches LRflag 0 or 2. The facing is left as it is, and a jump starts only when
         // movingClockwise and the facing direction disagree.

@@ -43,18 +43,18 @@ public class ParabolaTrigger : MonoBehaviour
 
 	void CheckFallen(Character character)															// Mappyが落ちるか確認する用
 	{
-		int leftX = -1;
+		int floorX = -1;
 
 		if (gameObject.CompareTag("LeftParabola"))
 		{
 			if (character.LeftDirection())
 			{
-				leftX = LeftWall;
+				floorX = LeftWall;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5 &&
-				    !stage.floorTable[leftX + 1, character.floorYPosition].IsBeing &&
-				    !stage.floorTable[leftX + 1, character.floorYPosition].IsFirstBeing &&
-				    !stage.floorTable[leftX + 1, character.floorYPosition].IsFlashing)
+				    !stage.floorTable[floorX + 1, character.floorYPosition].IsBeing &&
+				    !stage.floorTable[floorX + 1, character.floorYPosition].IsFirstBeing &&
+				    !stage.floorTable[floorX + 1, character.floorYPosition].IsFlashing)
 				{
 					character.ChangeState (character.charaStateFactory.Updown);
 					character.ChangeLayer (Character.Layer.Jump);
@@ -63,12 +63,12 @@ public class ParabolaTrigger : MonoBehaviour
 
 			else if (character.RightDirection())
 			{
-				leftX = 1;
+				floorX = 1;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5 &&
-				    !stage.floorTable[leftX - 1, character.floorYPosition].IsBeing &&
-				    !stage.floorTable[leftX - 1, character.floorYPosition].IsFirstBeing &&
-				    !stage.floorTable[leftX - 1, character.floorYPosition].IsFlashing)
+				    !stage.floorTable[floorX - 1, character.floorYPosition].IsBeing &&
+				    !stage.floorTable[floorX - 1, character.floorYPosition].IsFirstBeing &&
+				    !stage.floorTable[floorX - 1, character.floorYPosition].IsFlashing)
 				{
 					character.ChangeState (character.charaStateFactory.Updown);
 					character.ChangeLayer (Character.Layer.Jump);
@@ -81,12 +81,12 @@ public class ParabolaTrigger : MonoBehaviour
 		{
 			if (character.LeftDirection())
 			{
-				leftX = 4;
+				floorX = 4;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5 &&
-				    !stage.floorTable[leftX + 1, character.floorYPosition].IsBeing &&
-				    !stage.floorTable[leftX + 1, character.floorYPosition].IsFirstBeing &&
-				    !stage.floorTable[leftX + 1, character.floorYPosition].IsFlashing)
+				    !stage.floorTable[floorX + 1, character.floorYPosition].IsBeing &&
+				    !stage.floorTable[floorX + 1, character.floorYPosition].IsFirstBeing &&
+				    !stage.floorTable[floorX + 1, character.floorYPosition].IsFlashing)
 				{
 					character.ChangeState (character.charaStateFactory.Updown);
 					character.ChangeLayer (Character.Layer.Jump);
@@ -95,12 +95,12 @@ public class ParabolaTrigger : MonoBehaviour
 
 			else if (character.RightDirection())
 			{
-				leftX = 3;
+				floorX = 3;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5 &&
-				    !stage.floorTable[leftX - 1, character.floorYPosition].IsBeing &&
-				    !stage.floorTable[leftX - 1, character.floorYPosition].IsFirstBeing &&
-				    !stage.floorTable[leftX - 1, character.floorYPosition].IsFlashing)
+				    !stage.floorTable[floorX - 1, character.floorYPosition].IsBeing &&
+				    !stage.floorTable[floorX - 1, character.floorYPosition].IsFirstBeing &&
+				    !stage.floorTable[floorX - 1, character.floorYPosition].IsFlashing)
 				{
 					character.ChangeState (character.charaStateFactory.Updown);
 					character.ChangeLayer (Character.Layer.Jump);
@@ -110,13 +110,13 @@ public class ParabolaTrigger : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads floorTable[leftX, floorYPosition]; leftX is 0 or 1 on the left edge and 3 or 4 on the
+	/// Reads floorTable[floorX, floorYPosition]; floorX is 0 or 1 on the left edge and 3 or 4 on the
 	/// right, so all stay within the 5-wide grid.
 	/// </summary>
 	void ChangeCharaState(Character character, Character.Name charaName)							// 主人公属性変更用
 	{
 		int parabolaKind = -1;
-		int leftX = -1;
+		int floorX = -1;
 		int changeSign = 0;
 
 		if (gameObject.CompareTag("LeftParabola"))
@@ -125,15 +125,15 @@ public class ParabolaTrigger : MonoBehaviour
 
 			if (character.LeftDirection())
 			{
-				leftX = LeftWall;
+				floorX = LeftWall;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5)
 				{
 					// A present, first-placed or flashing floor cell means there is ground ahead,
 					// so the character keeps walking on the normal layer.
-					if (stage.floorTable[leftX, character.floorYPosition].IsBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFirstBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFlashing)
+					if (stage.floorTable[floorX, character.floorYPosition].IsBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFirstBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFlashing)
 					{
 						character.ChangeState(character.charaStateFactory.Walk);
 						character.ChangeLayer(Character.Layer.Normal);
@@ -144,13 +144,13 @@ public class ParabolaTrigger : MonoBehaviour
 
 			else if (character.RightDirection())
 			{
-				leftX = 1;
+				floorX = 1;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5)
 				{
-					if (stage.floorTable[leftX, character.floorYPosition].IsBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFirstBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFlashing)
+					if (stage.floorTable[floorX, character.floorYPosition].IsBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFirstBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFlashing)
 					{
 						character.ChangeState(character.charaStateFactory.Walk);
 						character.ChangeLayer(Character.Layer.Normal);
@@ -174,13 +174,13 @@ public class ParabolaTrigger : MonoBehaviour
 			parabolaKind = RightWall;
 			if (character.RightDirection())
 			{
-				leftX = 4;
+				floorX = 4;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5)
 				{
-					if (stage.floorTable[leftX, character.floorYPosition].IsBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFirstBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFlashing)
+					if (stage.floorTable[floorX, character.floorYPosition].IsBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFirstBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFlashing)
 					{
 						character.ChangeState(character.charaStateFactory.Walk);
 						character.ChangeLayer(Character.Layer.Normal);
@@ -191,13 +191,13 @@ public class ParabolaTrigger : MonoBehaviour
 
 			else if (character.LeftDirection())
 			{
-				leftX = 3;
+				floorX = 3;
 				// 最下段以外で鳩を持っていない場合は、UP & DOWNステータス、Jump属性に変わる
 				if (character.floorYPosition != 5)
 				{
-					if (stage.floorTable[leftX, character.floorYPosition].IsBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFirstBeing ||
-					    stage.floorTable[leftX, character.floorYPosition].IsFlashing)
+					if (stage.floorTable[floorX, character.floorYPosition].IsBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFirstBeing ||
+					    stage.floorTable[floorX, character.floorYPosition].IsFlashing)
 					{
 						character.ChangeState(character.charaStateFactory.Walk);
 						character.ChangeLayer(Character.Layer.Normal);

@@ -7,20 +7,20 @@ public class PopupScript : MonoBehaviour
     /// <summary>
     /// Callback set through SetEvent and run on click; a null callback makes the click do nothing.
     /// </summary>
-    private System.Action continueRes;
+    private System.Action clickAction;
 
     public AudioClip center;
     public AudioClip ok;
 
-    public void SetEvent(System.Action pos)
+    public void SetEvent(System.Action action)
     {
-        continueRes = pos;
+        clickAction = action;
     }
     public void OnClick()
     {
-        if (continueRes != null)
+        if (clickAction != null)
         {
-            continueRes();
+            clickAction();
         }
     }
 }

@@ -5,20 +5,20 @@ public class QuitButton : MonoBehaviour
 {
     private const string HomeScene = "Home";
 
-    private System.Action continueRes;
+    private System.Action clickAction;
 
-    public void SetEvent(System.Action pos)
+    public void SetEvent(System.Action action)
     {
-        continueRes = pos;
+        clickAction = action;
     }
     /// <summary>
     /// Runs the callback from SetEvent, if any; this method itself never loads a scene.
     /// </summary>
     public void OnClick()
     {
-        if (continueRes != null)
+        if (clickAction != null)
         {
-            continueRes();
+            clickAction();
         }
     }
 }

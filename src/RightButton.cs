@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class RightButton : MonoBehaviour
 {
 
-    private const string LeftButtonPath = "LRButton/";
+    private const string RightButtonPath = "LRButton/";
     private const string NextOn = "NEXT_on";
     private const string NextOff = "NEXT_off";
 

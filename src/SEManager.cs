@@ -55,14 +55,14 @@ public class SEManager
                 Object[] objectOn = Resources.FindObjectsOfTypeAll(typeof(GameObject));
                 foreach (GameObject gameObj in objectOn)
                 {
-                    AudioSource AudioSource_ = gameObj.GetComponent<AudioSource>();
-                    if (AudioSource_ != null)
+                    AudioSource audioSource = gameObj.GetComponent<AudioSource>();
+                    if (audioSource != null)
                     {
                         // Only sources on objects tagged GameController or MainCamera are
                         // switched. Any other AudioSource keeps its mute setting.
                         if (gameObj.CompareTag("GameController") || gameObj.CompareTag("MainCamera"))
                         {
-                            AudioSource_.mute = false;
+                            audioSource.mute = false;
                         }
                     }
                 }
@@ -75,12 +75,12 @@ public class SEManager
                 Object[] objectOff = Resources.FindObjectsOfTypeAll(typeof(GameObject));
                 foreach (GameObject gameObj in objectOff)
                 {
-                    AudioSource AudioSource_ = gameObj.GetComponent<AudioSource>();
-                    if (AudioSource_ != null)
+                    AudioSource audioSource = gameObj.GetComponent<AudioSource>();
+                    if (audioSource != null)
                     {
                         if (gameObj.CompareTag("GameController") || gameObj.CompareTag("MainCamera"))
                         {
-                            AudioSource_.mute = true;
+                            audioSource.mute = true;
                         }
                     }
                 }

@@ -53,9 +53,9 @@ public class TaizouMappy : MonoBehaviour {
                 tipLocalPos.x -= 0.056f;
                 tip.transform.position = tipLocalPos;
 
-                Vector2 bombLocalPos = tail.transform.position;
-                bombLocalPos.x -= 0.056f;
-                tail.transform.position = bombLocalPos;
+                Vector2 tailLocalPos = tail.transform.position;
+                tailLocalPos.x -= 0.056f;
+                tail.transform.position = tailLocalPos;
 
                 float taizouXPosition = transform.position.x;
                 // The tail renderer is shown once the tip is 0.35 units left of the body. With the

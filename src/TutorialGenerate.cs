@@ -192,7 +192,7 @@ using System.Text.RegularExpressions;
 	{
 		string line;
 		string mapId = "";
-		bool flag = false;
+		bool becomeFloorAndWallMode = false;
 
 		while ((line = stageStream.ReadLine()) != null)        
 		{ 
@@ -229,10 +229,10 @@ using System.Text.RegularExpressions;
 				mapId = key;
 				// From here on, every non-section line is treated as a grid row, so header keys
 				// only count before the first section.
-				flag = true;
+				becomeFloorAndWallMode = true;
 			}
 			else{
-				if(flag){
+				if(becomeFloorAndWallMode){
 					SetStageData(val);
 				}
 				else{
@@ -296,8 +296,8 @@ using System.Text.RegularExpressions;
 
 	private void SetStageData(string[] tokens)
 	{		
-		int wall_flag = 0;
-		int ig_flag = 0;
+		int wallDiff = 0;
+		int diff = 0;
 
 		foreach(var pair in tokens.Select((v, i) => new dp<string, int>(v, i)))
 		{
@@ -320,33 +320,33 @@ using System.Text.RegularExpressions;
 			case YES_WALL:
 				// The column minus the number of item tokens seen so far gives the wall slot, so
 				// walls and cells can interleave on a single line.
-				wall_flag = pair.i - ig_flag;						
-				stage.wallTable[wall_flag,wallColumn].IsFirstBeing = true;
-				wall_flag++;
+				wallDiff = pair.i - diff;						
+				stage.wallTable[wallDiff,wallColumn].IsFirstBeing = true;
+				wallDiff++;
 				break;
 			case NONE_WALL:
-				wall_flag = pair.i - ig_flag;	
-				stage.wallTable[wall_flag,wallColumn].IsFirstBeing = false;
-				wall_flag++;
+				wallDiff = pair.i - diff;	
+				stage.wallTable[wallDiff,wallColumn].IsFirstBeing = false;
+				wallDiff++;
 				break;
 			case NONE_ITEM:
 				// The column minus the wall slot after the last wall gives the cell slot for item,
 				// enemy and empty tokens.
-				ig_flag = pair.i - wall_flag;
-				ig_flag++;
+				diff = pair.i - wallDiff;
+				diff++;
 				break;
 			case MewkiesAddPoint:
-				ig_flag = pair.i - wall_flag;
-				TutorialController.MewkiesAddCell = stage.cellTable[ig_flag,wallColumn];
-				ig_flag++;
+				diff = pair.i - wallDiff;
+				TutorialController.MewkiesAddCell = stage.cellTable[diff,wallColumn];
+				diff++;
 				break;
 			case Mappy:
-				ig_flag = pair.i - wall_flag;
+				diff = pair.i - wallDiff;
 				// Mappy and Nyamco are not parented to the cell, unlike items; only their spawn
 				// position comes from it.
-				GameObject mappy = Instantiate (Resources.Load (Prefabs+itemOrGimmick [pair.v]), stage.cellTable [ig_flag, wallColumn].transform.position, Quaternion.identity) as GameObject;
+				GameObject mappy = Instantiate (Resources.Load (Prefabs+itemOrGimmick [pair.v]), stage.cellTable [diff, wallColumn].transform.position, Quaternion.identity) as GameObject;
 				Mappy mappyController = mappy.GetComponent<Mappy>();
-				Vector2 mp_Pos = stage.cellTable[ig_flag, wallColumn].transform.position;
+				Vector2 mp_Pos = stage.cellTable[diff, wallColumn].transform.position;
 				// Rounding to one decimal, halves away from zero, keeps the start position steady
 				// against float noise; 1.25 becomes 1.3.
 				mp_Pos.x = (float)System.Math.Round(mp_Pos.x, 1, System.MidpointRounding.AwayFromZero);
@@ -354,18 +354,18 @@ using System.Text.RegularExpressions;
 				mappyController.initPosition = mp_Pos;
 				mappyController.moveSpeed *= MappyMoveSpeed * VelocityAdj;
 				mappyController.jumpSpeed *= MappyJumpSpeed * VelocityAdj;
-				ig_flag++;
+				diff++;
 				break;
 			case Nyamco:
-				ig_flag = pair.i - wall_flag;
+				diff = pair.i - wallDiff;
 				// Nyamco is added only while the table is empty, so a second tutorial run does not
 				// add the same key twice.
 				if(TutorialController.enemyResurrection.Count == 0){
 					TutorialController.enemyResurrection.Add (pair.v, true);
 				}
-				GameObject nyamco = Instantiate(Resources.Load(Prefabs + itemOrGimmick[pair.v]),stage.cellTable[ig_flag, wallColumn].transform.position, Quaternion.identity) as GameObject;
+				GameObject nyamco = Instantiate(Resources.Load(Prefabs + itemOrGimmick[pair.v]),stage.cellTable[diff, wallColumn].transform.position, Quaternion.identity) as GameObject;
 				Nyamco nyamcoController = nyamco.GetComponent<Nyamco>();
-				Vector2 ny_Pos = stage.cellTable[ig_flag, wallColumn].transform.position;
+				Vector2 ny_Pos = stage.cellTable[diff, wallColumn].transform.position;
 				ny_Pos.x = (float)System.Math.Round(ny_Pos.x, 1, System.MidpointRounding.AwayFromZero);
 				ny_Pos.y = (float)System.Math.Round(ny_Pos.y, 1, System.MidpointRounding.AwayFromZero);
 				nyamcoController.initPosition = ny_Pos;
@@ -380,10 +380,10 @@ using System.Text.RegularExpressions;
 				nyamcoController.moveSpeed *= NyamcoMoveSpeed * VelocityAdj;
 				nyamcoController.jumpSpeed *= NyamcoJumpSpeed * VelocityAdj;
 				nyamcoController.MyNumber = pair.v;
-				ig_flag++;
+				diff++;
 				break;
 			default:
-				ig_flag = pair.i - wall_flag;
+				diff = pair.i - wallDiff;
 				if (Regex.IsMatch(pair.v, MewkiesPattern)) {
 					
 					// Mewkies keys are added only on the first run. Later runs read the stored
@@ -394,9 +394,9 @@ using System.Text.RegularExpressions;
 						}
 					}
 					if (TutorialController.enemyResurrection [pair.v]) {
-						GameObject mewkies = Instantiate(Resources.Load(Prefabs + MewkiesPrefab),stage.cellTable[ig_flag, wallColumn].transform.position, Quaternion.identity) as GameObject;
+						GameObject mewkies = Instantiate(Resources.Load(Prefabs + MewkiesPrefab),stage.cellTable[diff, wallColumn].transform.position, Quaternion.identity) as GameObject;
 						Mewkies mewkiesController = mewkies.GetComponent<Mewkies>();
-						Vector2 mk_Pos = stage.cellTable [ig_flag, wallColumn].transform.position;
+						Vector2 mk_Pos = stage.cellTable [diff, wallColumn].transform.position;
 						mk_Pos.x = (float)System.Math.Round (mk_Pos.x, 1, System.MidpointRounding.AwayFromZero);
 						mk_Pos.y = (float)System.Math.Round (mk_Pos.y, 1, System.MidpointRounding.AwayFromZero);
 						mewkiesController.initPosition = mk_Pos;
@@ -418,14 +418,14 @@ using System.Text.RegularExpressions;
 					}
 					if (pair.v == D1 || pair.v == D2 || pair.v == D3 || pair.v == D4 || pair.v == D5) {	                       
 						// Counts only items placed in cell row 4.
-						if(stage.cellTable[ig_flag, wallColumn].Y == 4){
+						if(stage.cellTable[diff, wallColumn].Y == 4){
 							TutorialController.itemCountOnLowerFloor++;
 						}
 					}
-					GameObject item = Instantiate(Resources.Load(Prefabs + itemOrGimmick[pair.v]), stage.cellTable[ig_flag, wallColumn].transform.position, Quaternion.identity) as GameObject;
-					item.transform.parent = stage.cellTable[ig_flag, wallColumn].transform;
+					GameObject item = Instantiate(Resources.Load(Prefabs + itemOrGimmick[pair.v]), stage.cellTable[diff, wallColumn].transform.position, Quaternion.identity) as GameObject;
+					item.transform.parent = stage.cellTable[diff, wallColumn].transform;
 				}
-				ig_flag++;
+				diff++;
 				break;
 			}
 		}
