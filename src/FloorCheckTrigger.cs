@@ -80,8 +80,7 @@ public class FloorCheckTrigger : MonoBehaviour
         // Body colliders go through the fall check; the parent holds the Character component.
         if (c.gameObject.CompareTag("MappyBody") || c.gameObject.CompareTag("MewkiesBody") || c.gameObject.CompareTag("NyamcoBody"))
         {
-            Character character;
-            character = c.transform.parent.GetComponent<Character>();
+            Character character = c.transform.parent.GetComponent<Character>();
             CheckFallen(character);
             return;
         }

@@ -18,7 +18,7 @@ public class LoadScene : MonoBehaviour {
 	 * @detail 選択したファイル名をStageのシーンに明記して、Stageのシーンをロードする*/
 	public void OnClick () {
 		/** ロードするシーンのファイル名（StreamingAssetsの名前を取得して格納する */
-		UnityEngine.UI.Text sceneName=this.gameObject.GetComponentInChildren<Text>();
+		Text sceneName=this.gameObject.GetComponentInChildren<Text>();
 
 		//もし押下したボタンが[Add Stage]の場合は、Generateメソッドを通さないで抜ける
 		if(sceneName.text==AddStageStr){

@@ -48,10 +48,9 @@ public class MainCamera : MonoBehaviour {
 
         if (mappy.RightDirection()) {
             // 既に他エリアにいるカメラを右端に移動させない。
-            var x = transform.position;
             // Exact float comparison: this only matches if the camera lands on
             // Stage.MostRightXPosition exactly.
-            if (x.x == Stage.MostRightXPosition) {
+            if (transform.position.x == Stage.MostRightXPosition) {
                 return;
             }
             endPosition = startPosition + new Vector3(StageInterval,0f,0f);

@@ -216,8 +216,6 @@ public class MewkiesFoot : Foot
 
 		character.isFirstJumpOff =true;
 		
-		Mewkies mewkies = character as Mewkies;
-
 		float mappyPosition, distance ;
 
 		mappyPosition = Mewkies.mappy.transform.position.x;

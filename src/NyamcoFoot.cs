@@ -27,11 +27,11 @@ public class NyamcoFoot : Foot
     {
         // Layer indices are used as keys here, so an object on any other layer is ignored before
         // the dictionary lookup.
-        if (!this.FootLayerDic.ContainsKey((LayerMask)c.gameObject.layer)) return;
+        if (!this.FootLayerDic.ContainsKey(c.gameObject.layer)) return;
 
 
 
-        switch (FootLayerDic[(LayerMask)c.gameObject.layer])
+        switch (FootLayerDic[c.gameObject.layer])
         {
             case Layer.Floor:
                 // Only a floor at or below the foot counts as a landing.
@@ -58,10 +58,10 @@ public class NyamcoFoot : Foot
 
     void OnCollisionStay2D(Collision2D c)
     {
-        if (!this.FootLayerDic.ContainsKey((LayerMask)c.gameObject.layer)) return;
+        if (!this.FootLayerDic.ContainsKey(c.gameObject.layer)) return;
 
 
-        switch (FootLayerDic[(LayerMask)c.gameObject.layer])
+        switch (FootLayerDic[c.gameObject.layer])
         {
             case Layer.Floor:
             case Layer.LowerFloor:

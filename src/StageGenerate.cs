@@ -473,7 +473,7 @@ public class StageGenerate : MonoBehaviour
         GameObject obj = null;
         // dp pairs each token with its position in the line. d.v is the token and d.i is its
         // index.
-        foreach (dp<string, int> d in tokens.Select(new Func<string, int, dp<string, int>>((string v, int i) => new dp<string, int>(v, i))))
+        foreach (dp<string, int> d in tokens.Select((v, i) => new dp<string, int>(v, i)))
         {
             // Token kinds are separated by letter prefix only: y for floors, k for walls, and
             // everything else for cells. The code assumes a row holds one kind, or walls and cells
@@ -662,8 +662,7 @@ public class StageGenerate : MonoBehaviour
                         }
 
                         // Get present state from DataManager.
-                        Door.State presentState = new Door.State();
-                        presentState = Door.State.None;
+                        Door.State presentState = Door.State.None;
                         foreach (DataManager.DoorStatus ds in DataManager.instance.doorStatusList)
                         {
                             // A saved door is matched by its cell and by the segment's x offset.

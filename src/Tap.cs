@@ -105,7 +105,7 @@ public class Tap : MonoBehaviour
             } else {
                 floorHPYpos = -2.9f;
             }
-            var floorHP = Instantiate(Resources.Load ("Prefabs/floor_hitpoint"), new Vector2(floorHPXpos, floorHPYpos), Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load ("Prefabs/floor_hitpoint"), new Vector2(floorHPXpos, floorHPYpos), Quaternion.identity);
         }
         
         if (TutorialController.tutorialFlag == true)  {

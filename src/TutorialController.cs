@@ -601,7 +601,7 @@ public class TutorialController : MonoBehaviour
 		// paused.
 		for (int i = 0; i < MewkiesAddNum; i++) {
 			//ミューキーズ出現エフェクトなどが入る際はここに追加
-			GameObject enemyObject = Instantiate(mewkies, MewkiesAddCell.transform.position, Quaternion.identity) as GameObject;
+			Instantiate(mewkies, MewkiesAddCell.transform.position, Quaternion.identity);
 			yield return new WaitForSeconds (1f);
 		}
 	}
