@@ -13,13 +13,13 @@ public class PanelButton : MonoBehaviour {
 
 	void Start () {
 		/* PanelButtonの番号によってスプライト画像を変更して、クリア状態を表す */
-        int startStage = 15;
-        int endStage = 30;
-        int startStage2 = 45;
-        int endStage2 = 60;
-        int startStage3 = 75;
-        int endStage3 = 90;
-        int startStage4 = 105;
+        int Stage1 = 15;
+        int Stage2 = 30;
+        int Stage3 = 45;
+        int Stage4 = 60;
+        int Stage5 = 75;
+        int Stage6 = 90;
+        int Stage7 = 105;
 
         // An unlisted tag leaves collectionNumber at 0 and panels unset.
         switch(this.gameObject.tag)
@@ -27,32 +27,32 @@ public class PanelButton : MonoBehaviour {
             case "Galaxian":
                 this.collectionNumber = 1;
                 print(this.collectionNumber);
-                PanelSetting(1, startStage);
+                PanelSetting(1, Stage1);
                 break;
             case "Pacman":
                 this.collectionNumber = 2;
                 print(this.collectionNumber);
-                PanelSetting(startStage + 1, endStage);
+                PanelSetting(Stage1 + 1, Stage2);
                 break;
             case "Zebius":
                 this.collectionNumber = 3;
-                PanelSetting(endStage + 1, startStage2);
+                PanelSetting(Stage2 + 1, Stage3);
                 break;
             case "Mappy":
                 this.collectionNumber = 4;
-                PanelSetting(startStage2 + 1, endStage2);
+                PanelSetting(Stage3 + 1, Stage4);
                 break;
             case "Gyaraga":
                 this.collectionNumber = 5;
-                PanelSetting(endStage2 + 1, startStage3);
+                PanelSetting(Stage4 + 1, Stage5);
                 break;
             case "Digdag":
                 this.collectionNumber = 6;
-                PanelSetting(startStage3 + 1, endStage3);
+                PanelSetting(Stage5 + 1, Stage6);
                 break;
             case "dolaga":
                 this.collectionNumber = 7;
-                PanelSetting(endStage3 + 1, startStage4);
+                PanelSetting(Stage6 + 1, Stage7);
                 break;
         }
 	}
